@@ -80,7 +80,7 @@ public class HighScore : MonoBehaviour
 		highScoreListTransform.localPosition=showInitLocalPosition;
 		HOTween.To(highScoreListTransform,tweenTime,new TweenParms().
 		           Prop("localPosition",showLocalPosition).
-		           OnComplete(EndShow).UpdateType(UpdateType.Unscaled)
+		           OnComplete(EndShow).UpdateType(UpdateType.TimeScaleIndependentUpdate)
 		           );
 		           
 		tempColor=InitColor;
@@ -90,14 +90,14 @@ public class HighScore : MonoBehaviour
 		HOTween.Kill(backdropMask);
 		tempColor.a=InitColor.a;
 		HOTween.To(backdropMask,colorTwwenTime,new TweenParms().
-		           Prop("color",tempColor).UpdateType(UpdateType.Unscaled)           			          
+		           Prop("color",tempColor).UpdateType(UpdateType.TimeScaleIndependentUpdate)           			          
 		           					           );
 		
 		
 		HOTween.Kill(backButton.transform);
 		backButton.transform.localScale=Vector3.zero;
 		HOTween.To(backButton.transform,buttonTweenTime,new TweenParms().
-		           Prop("localScale",Vector3.one).UpdateType(UpdateType.Unscaled).Delay(tweenTime)
+		           Prop("localScale",Vector3.one).UpdateType(UpdateType.TimeScaleIndependentUpdate).Delay(tweenTime)
 		           );
 		           
 		gameObject.SetActive (true);
@@ -124,19 +124,19 @@ public class HighScore : MonoBehaviour
 		{
 			HOTween.Kill(highScoreListTransform);
 			HOTween.To(highScoreListTransform,tweenTime,new TweenParms().
-			           Prop("localPosition",hideLocalPosition).UpdateType(UpdateType.Unscaled)
+			           Prop("localPosition",hideLocalPosition).UpdateType(UpdateType.TimeScaleIndependentUpdate)
 			           );
 			tempColor=InitColor;
 			tempColor.a=0.0f;
 			HOTween.Kill(backdropMask);
 			HOTween.To(backdropMask,colorTwwenTime,new TweenParms().
-			           Prop("color",tempColor).UpdateType(UpdateType.Unscaled).Delay(tweenTime).
+			           Prop("color",tempColor).UpdateType(UpdateType.TimeScaleIndependentUpdate).Delay(tweenTime).
 			           OnComplete(EndHide)
 			           					           );
 		
 			HOTween.Kill(backButton.transform);
 			HOTween.To(backButton.transform,buttonTweenTime,new TweenParms().
-			           Prop("localScale",Vector3.zero).UpdateType(UpdateType.Unscaled)
+			           Prop("localScale",Vector3.zero).UpdateType(UpdateType.TimeScaleIndependentUpdate)
 			           );
 		}
 		backButton.enabled = false;

@@ -31,7 +31,7 @@ public class HighScoreItem : MonoBehaviour {
         HOTween.Kill(transform);
         HOTween.To( this.transform, zoomTweenTime, new TweenParms().
 			Prop("localScale", zoomInScale).
-			               UpdateType(UpdateType.Unscaled)
+			               UpdateType(UpdateType.TimeScaleIndependentUpdate)
 			           );
     }
 

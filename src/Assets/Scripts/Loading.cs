@@ -26,7 +26,7 @@ public class Loading : MonoBehaviour
 	{
 		loadingTargetScene=loadingTargetSceneValue;
 		loadingType=loadingTypeValue;
-		if(loadingType==LoadingType.normal)
+		if(loadingType==LoadingType.Normal)
 		{			
 			Application.LoadLevel(loadingTargetScene);
 		}

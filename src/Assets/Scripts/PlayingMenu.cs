@@ -511,7 +511,7 @@ public class PlayingMenu : MonoBehaviour {
 			/*****各种信息面板不同显示模式下的差异化初始化部分结束*****/
 		}
 		//两种常规自由模式的初始化
-		else if(dataConfigure.currentGameMode == GameMode.SingleRoad ||
+		else if(dataConfigure.currentGameMode == GameMode.OneWayFourLane ||
 				dataConfigure.currentGameMode == GameMode.TwoWayFourLane)
 		{
 			//无交通密度列表
@@ -765,7 +765,7 @@ public class PlayingMenu : MonoBehaviour {
 			}
 			
 			//两种自由模式的处理
-			if(dataConfigure.currentGameMode == GameMode.SingleRoad ||
+			if(dataConfigure.currentGameMode == GameMode.OneWayFourLane ||
 				dataConfigure.currentGameMode == GameMode.TwoWayFourLane)
 			{
 				//车辆生命状态的处理

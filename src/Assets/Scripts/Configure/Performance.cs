@@ -289,7 +289,7 @@ public class Performance{
         return result;
     }
 
-    public void Parse(GDEVehiclePerformanceData itemData){
+    public void Parse(GDEVehiclePerformance2Data itemData){
         RacerName = itemData.RacerName;
         unlockMoney = itemData.unlockMoney;
 

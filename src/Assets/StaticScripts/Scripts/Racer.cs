@@ -1264,7 +1264,7 @@ public class Racer : PropertyAccessor
 	public void SetLampState(BeamState stateValue)
 	{
 		currentBeamState = stateValue;
-		if (currentBeamState == BeamState.Off)
+		if (currentBeamState == BeamState.TurnOff)
 		{
 			highBeam.SetActive(false);
 			lowBeam.SetActive(false);
@@ -1307,7 +1307,7 @@ public class Racer : PropertyAccessor
 
 	public void Damaged(float damageHp)
 	{
-		if (gameControlCenter.dataConfigure.currentGameMode == GameMode.Free || gameControlCenter.dataConfigure.currentGameMode == GameMode.TwoWayFourLane)
+		if (gameControlCenter.dataConfigure.currentGameMode == GameMode.OneWayFourLane || gameControlCenter.dataConfigure.currentGameMode == GameMode.TwoWayFourLane)
 		{
 			if (damageHp > 10f)
 			{

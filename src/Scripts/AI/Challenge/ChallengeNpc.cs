@@ -116,7 +116,7 @@ public class ChallengeNpc : PropertyAccessor
 				return performance.engineAccelerationMotorTorque * (1f - (1f - ConstDataConfigure.GetMaxHourSpeedAccelerationPercent) * ((currentHourSpeed - ConstDataConfigure.GetMinChangeGearsHourSpeed) / (performance.engineMaxSpeed - performance.engineMaxSpeed * ConstDataConfigure.GetMaxChangeGearsHourSpeedPercent - ConstDataConfigure.GetMinChangeGearsHourSpeed)));
 			}
 			inCloseTopSpeedState = true;
-			if (vehicleExhaustType == ExhaustType.AccelerationFireAndLowSpeedSmoke || vehicleExhaustType == ExhaustType.HighSpeedFireAndLowSpeedSmokeWithChangeGear)
+			if (vehicleExhaustType == ExhaustType.HighSpeedFireAndLowSpeedSmoke || vehicleExhaustType == ExhaustType.HighSpeedFireAndLowSpeedSmokeWithChangeGear)
 			{
 				return performance.engineAccelerationMotorTorque;
 			}
@@ -323,7 +323,7 @@ public class ChallengeNpc : PropertyAccessor
 				PlayEngineExhaust(false);
 			}
 		}
-		else if (vehicleExhaustType == ExhaustType.AccelerationFireAndLowSpeedSmoke || vehicleExhaustType == ExhaustType.HighSpeedFireAndLowSpeedSmokeWithChangeGear)
+		else if (vehicleExhaustType == ExhaustType.HighSpeedFireAndLowSpeedSmoke || vehicleExhaustType == ExhaustType.HighSpeedFireAndLowSpeedSmokeWithChangeGear)
 		{
 			if (inHighSpeedState && accelerationDir > 0f && !inTopSpeedState)
 			{

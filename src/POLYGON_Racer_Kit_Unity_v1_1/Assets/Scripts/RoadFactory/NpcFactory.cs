@@ -249,7 +249,7 @@ public class NpcFactory : PropertyAccessor
 			//变道判断
 			if (currentTrafficNpcList[i].enableChangeLaneAction && currentTrafficNpcList[i].ZPosition - gameControlCenter.playerCar.ZPosition < currentTrafficNpcList[i].changeLaneActionOffset)
 			{
-				if (gameControlCenter.dataConfigure.currentRoadType == RoadType.Oneway)
+				if (gameControlCenter.dataConfigure.currentRoadType == RoadType.Unidirection)
 				{
 					if (currentTrafficNpcList[i].laneIndex > 2)
 					{

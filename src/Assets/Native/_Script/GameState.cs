@@ -1,0 +1,7 @@
+public enum GameState {
+	Prepare,
+	Ready,
+	Runing,
+	Pause,
+	Over
+}

@@ -1,0 +1,9 @@
+public enum AchievementConditionValueType {
+	Event,
+	Index,
+	Count,
+	Score,
+	Distance,
+	Time,
+	TimeLimit
+}

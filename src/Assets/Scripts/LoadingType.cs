@@ -1,0 +1,6 @@
+public enum LoadingType {
+	Normal,
+	Async,
+	Additive,
+	AdditiveAsync
+}

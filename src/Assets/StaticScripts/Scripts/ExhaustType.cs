@@ -1,0 +1,6 @@
+public enum ExhaustType {
+	AccelerationFireAndHighSpeedSmoke,
+	AccelerationFireAndHighSpeedSmokeWithChangeGear,
+	HighSpeedFireAndLowSpeedSmoke,
+	HighSpeedFireAndLowSpeedSmokeWithChangeGear
+}

@@ -1,0 +1,6 @@
+public enum GarageState {
+	Overview,
+	Detail,
+	WheelCustom,
+	BodyColorCustom
+}

@@ -1,0 +1,8 @@
+public enum GameMode {
+	OneWayFourLane,
+	TwoWayFourLane,
+	Challenge,
+	TimeTrial,
+	TimeAttack,
+	Casual
+}

@@ -1,0 +1,4 @@
+public enum HighScoreRecordSortDirection {
+	Decrease,
+	Increase
+}

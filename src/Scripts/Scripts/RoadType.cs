@@ -1,0 +1,4 @@
+public enum RoadType {
+	Unidirection = 0,
+	Bidirection = 1
+}

@@ -1,0 +1,5 @@
+public enum ControlType {
+	AllButtons = 0,
+	ButtonsAndGravity = 1,
+	AutoAcceleration = 2
+}
