@@ -35,6 +35,14 @@ public static class Commands {
 			return string.Empty;
 		case "show":
 			return Show();
+		case "tilt":
+			Host.SetTilt(new Vector3(float.Parse(argument, CultureInfo.InvariantCulture), 0f, 0f));
+			Host.Step(Host.FrameDelta);
+			return string.Empty;
+		case "mouse":
+			Host.SetMouse(new Vector3(float.Parse(argument, CultureInfo.InvariantCulture), Screen.height / 2f, 0f), false);
+			Host.Step(Host.FrameDelta);
+			return string.Empty;
 		default:
 			return "unknown command " + words[0] + "\n";
 		}

@@ -15,6 +15,23 @@ public static class Filler {
 		Host.RegisterResource(path, () => Make<T>(path.Substring(path.LastIndexOf('/') + 1), set).gameObject);
 	}
 
+	// Root controllers of registered scenes: a field of such a type points to the ancestor holding it, or stays null (a prefab's script finds it).
+	static readonly HashSet<Type> sceneControllers = new HashSet<Type>();
+
+	public static void Scene<T>(string name, Action<T> set = null) where T : Component {
+		sceneControllers.Add(typeof(T));
+		Host.RegisterScene(name, () => Make<T>(name, set));
+	}
+
+	// Fields a builder leaves empty on purpose (the scene holds none there, the script checks or finds it): the filler skips them.
+	static readonly HashSet<(Component, string)> left = new HashSet<(Component, string)>();
+
+	public static void Leave(Component component, params string[] fields) {
+		foreach (string field in fields) {
+			left.Add((component, field));
+		}
+	}
+
 	public static T Make<T>(string name, Action<T> set = null, Transform parent = null) where T : Component {
 		GameObject gameObject = new GameObject(name);
 		if (parent != null) {
@@ -70,6 +87,9 @@ public static class Filler {
 			return;
 		}
 		foreach (FieldInfo field in Fields(component.GetType())) {
+			if (left.Remove((component, field.Name))) {
+				continue;
+			}
 			object value = field.GetValue(component);
 			object filled = FillValue(component, field.Name, field.FieldType, value);
 			if (filled != value) {
@@ -131,6 +151,9 @@ public static class Filler {
 				if (found != null && found != owner && found.GetType() == type) {
 					return found;
 				}
+			}
+			if (sceneControllers.Contains(type)) {
+				return null;
 			}
 		}
 		Component component = Add(Child(owner, name).gameObject, type);

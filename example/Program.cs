@@ -9,7 +9,7 @@ public static class Program {
 		Game.Register();
 		Host.LoadScene("Cover");
 		Host.Run(1f);
-		Console.WriteLine("Cover loaded. Commands: click NAME, down NAME, up NAME, wait SECONDS, show, quit");
+		Console.WriteLine("Cover loaded. Commands: click NAME, down NAME, up NAME, tilt X, mouse X, wait SECONDS, show, quit");
 		string line;
 		while (!Host.quitRequested && (line = Console.ReadLine()) != null) {
 			if (line.Trim() == "quit") {

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's physics (Unity engine, not available here): Rigidbody integration, box colliders as world AABBs whose overlaps raise
-// OnTriggerEnter/Exit and OnCollisionEnter/Exit (no collision response), and Physics.Raycast against them by layer mask.
+// OnTriggerEnter/Exit and OnCollisionEnter/Exit (no collision response), and Physics.Raycast against them by layer mask (a ray starting inside or on a box does not hit it).
 using System;
 using System.Collections.Generic;
 
@@ -92,19 +92,33 @@ namespace UnityEngine {
 
 		internal static void Reset() {
 			touching.Clear();
+			colliders = null;
+		}
+
+		// The scene's box colliders, gathered once per fixed step for the rays cast in it.
+		static List<BoxCollider> colliders;
+		static float collidersTime;
+
+		static List<BoxCollider> Colliders() {
+			if (colliders == null || collidersTime != Time.fixedTime) {
+				colliders = new List<BoxCollider>();
+				foreach (Component comp in Host.comps)
+					if (comp is BoxCollider c) colliders.Add(c);
+				collidersTime = Time.fixedTime;
+			}
+			return colliders;
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 			hitInfo = new RaycastHit();
 			Vector3 d = direction.normalized;
 			float best = float.MaxValue;
-			foreach (Component comp in Host.comps) {
-				BoxCollider c = comp as BoxCollider;
-				if (c == null || !Usable(c) || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+			foreach (BoxCollider c in Colliders()) {
+				if ((layerMask & (1 << c.gameObject.layer)) == 0 || !Usable(c)) continue;
 				Box b = Bounds(c);
 				float near = 0f, far = maxDistance;
 				if (!Slab(origin.x, d.x, b.min.x, b.max.x, ref near, ref far) || !Slab(origin.y, d.y, b.min.y, b.max.y, ref near, ref far) || !Slab(origin.z, d.z, b.min.z, b.max.z, ref near, ref far)) continue;
-				if (Inside(origin, b) || near >= best) continue;
+				if (Inside(origin, b) || near < 1E-4f || near >= best) continue;
 				best = near;
 				hitInfo = new RaycastHit { collider = c, point = origin + d * near, distance = near };
 			}

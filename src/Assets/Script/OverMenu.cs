@@ -90,7 +90,7 @@ public class OverMenu:PropertyAccessor {
 			showad.showadnow();
 		}achievementButton.Fresh();if(inShowing){}else{inShowing = true;
 		
-		if(gameControlCenter.dataConfigure.currentGameMode == GameMode.Casual || gameControlCenter.dataConfigure.currentGameMode == GameMode.TwoWayFourLane){
+		if(gameControlCenter.dataConfigure.currentGameMode == GameMode.OneWayFourLane || gameControlCenter.dataConfigure.currentGameMode == GameMode.TwoWayFourLane){
 			showIngMenuDelayTime += engineDamageShowingDelayTime;
 		}
 
@@ -130,7 +130,7 @@ public class OverMenu:PropertyAccessor {
 			gameControlCenter.dataConfigure.achievementMenu.DetectNewAchievement(AchievementType.TotalOppositeOvertake,gameControlCenter.dataConfigure.achievementMenu.totalOppositeOvertake);
 			gameControlCenter.dataConfigure.achievementMenu.totalTopSpeedTime += gameControlCenter.gamePlaymenu.totalHighSpeedTime;
 			gameControlCenter.dataConfigure.achievementMenu.DetectNewAchievement(AchievementType.TotalTopSpeedTime,gameControlCenter.dataConfigure.achievementMenu.totalTopSpeedTime);
-			if(gameControlCenter.dataConfigure.currentGameMode == GameMode.Casual){
+			if(gameControlCenter.dataConfigure.currentGameMode == GameMode.OneWayFourLane){
 				gameControlCenter.dataConfigure.achievementMenu.totalScoresInONEWAY += (int)gameControlCenter.gamePlaymenu.totalScore;
 				gameControlCenter.dataConfigure.achievementMenu.DetectNewAchievement(AchievementType.TotalScoresInONEWAY,gameControlCenter.dataConfigure.achievementMenu.totalScoresInONEWAY);
 			}else if(gameControlCenter.dataConfigure.currentGameMode == GameMode.TwoWayFourLane){

@@ -622,7 +622,7 @@ public class PlayingMenu : MonoBehaviour {
 	void Update () 
 	{
 		//处于准备阶段时进行灯光的切换倒计时
-		if(gameControlCenter.currentGameState == GameState.Prepare)
+		if(gameControlCenter.currentGameState == GameState.Ready)
 		{
 			//如果处于暂停状态的话
 			if(Time.timeScale < 0.01f && dataConfigure.currentLoading == null)
@@ -1487,6 +1487,7 @@ public class PlayingMenu : MonoBehaviour {
 	
 	private void ShowClosedOvertakeScore(int score,float uiXLocalPosition,float initUiYLocalPosition,Color textColor)
 	{
+		overTakeScore += score;
 		ClosedOvertakeScore overtakeScore = ((GameObject)Instantiate(
 			closeOvertakesScorePrefab)).GetComponent<ClosedOvertakeScore>();
 		overtakeScore.MyTransform.parent = transform;

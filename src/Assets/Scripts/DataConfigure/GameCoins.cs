@@ -173,6 +173,7 @@ public class GameCoins : MonoBehaviour {
 	
 	public void EndTweenCoin () {
 		inCoinTweening = false;
+		FreshCoinsText(currentCoinCount);
 	}
 	
 	
