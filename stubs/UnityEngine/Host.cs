@@ -80,7 +80,6 @@ namespace UnityEngine {
 
 		// Input
 		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
-		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 		public static void SetTilt(Vector3 acceleration) { Input.tilt = acceleration; }
 		public static void SetMouse(Vector3 position, bool buttonDown) { Input.SetMouse(position, buttonDown); }
 

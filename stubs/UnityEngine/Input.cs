@@ -21,7 +21,6 @@ namespace UnityEngine {
 
 	public static class Input {
 		internal static Vector3 tilt, mouse;
-		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static HashSet<KeyCode> downNext = new HashSet<KeyCode>(), upNext = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static bool mouseHeld, mouseDownNext, mouseUpNext, mouseDown, mouseUp;
@@ -30,11 +29,11 @@ namespace UnityEngine {
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static int touchCount { get { return 0; } }
 
+		// No stick, wheel or keyboard axis on a phone.
 		public static float GetAxis(string axisName) {
-			return axes.TryGetValue(axisName, out float v) ? v : 0f;
+			return 0f;
 		}
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
@@ -75,7 +74,6 @@ namespace UnityEngine {
 
 		internal static void Reset() {
 			tilt = mouse = Vector3.zero;
-			axes.Clear();
 			held.Clear();
 			downNext.Clear();
 			upNext.Clear();

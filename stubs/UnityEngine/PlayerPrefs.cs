@@ -61,10 +61,6 @@ namespace UnityEngine {
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
-		public static bool HasKey(string key) {
-			return store.ContainsKey(key);
-		}
-
 		public static void DeleteKey(string key) {
 			if (store.Remove(key)) Save();
 		}
