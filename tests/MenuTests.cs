@@ -47,6 +47,7 @@ public class MenuTests : Play {
 		Do("click shareButton", "wait 1.6");
 		Assert.True((facebook.localPosition - new Vector3(-1f, 1f, 0f)).magnitude < 0.01f);
 		Assert.Contains("Share FaceBook", Printed("click shareFacebookButton"));
+		Assert.Contains("Share Twitter : this game is good", Printed("click shareTwitterButton"));
 		Do("wait 3");
 		Assert.True((facebook.localPosition - new Vector3(-1f, 0f, 0f)).magnitude < 0.01f);
 	}

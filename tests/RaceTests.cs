@@ -150,8 +150,12 @@ public class RaceTests : Play {
 		Assert.True(Center.npcFactory.countChallengeLeftTime);
 		Assert.True(Center.npcFactory.challengeLeftTime < ConstDataConfigure.GetChallengeTime(0));
 		string shown = Do("wait 20", "show");
-		Assert.Equal(GameState.Over, Center.currentGameState);
+		Assert.Equal(GameState.Runing, Center.currentGameState);
 		Assert.Contains("text challengeDefeatedCountdownTimeLeft: AWESOME! / A rival was defeated.", shown);
+		Assert.Contains("text rivalName: Rival 2", shown);
+		shown = Do("wait 20", "show");
+		Assert.Equal(GameState.Over, Center.currentGameState);
+		Assert.Contains("text rivalsDefeatedValue: 2.00", shown);
 		Assert.True(Center.gameOverMenu.challengeResultFlag);
 		GameOverItem panel = Center.gameOverMenu.gameOverItemList[(int)GameMode.Challenge];
 		Assert.Equal(Vector3.zero, panel.loseTitleSprite.scale);

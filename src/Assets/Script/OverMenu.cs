@@ -177,7 +177,7 @@ public class OverMenu:PropertyAccessor {
 			gamePlaymenu.totalHighSpeedTime,
 			gamePlaymenu.totalOpposingLaneTime,
 			gamePlaymenu.totalFullHpTime,
-			gameControlCenter.npcFactory.currentChallengeNpcIndex + 1,
+			gameControlCenter.npcFactory.currentChallengeNpcIndex,
 			gamePlaymenu.challengeCountTimeTotalLeft,
 			gamePlaymenu.timeAttackTimeUsed
 			);

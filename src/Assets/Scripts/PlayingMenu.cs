@@ -1582,7 +1582,7 @@ public class PlayingMenu : MonoBehaviour {
 		challengeDefeatedLeftTimeTweenHighLightFlag = false;
 		challengeTimeLeftTextMesh.color = challengeDefeatedLeftTimeNormalColor;
 		
-		if(gameControlCenter.npcFactory.currentChallengeNpcIndex == gameControlCenter.npcFactory.challengeNpcPrefabList.Count-1)
+		if(gameControlCenter.npcFactory.currentChallengeNpcIndex == gameControlCenter.npcFactory.challengeNpcPrefabList.Count)
 		{
 			//征服赛道游戏结束
 			gameControlCenter.GameOver(true);

@@ -967,12 +967,12 @@ public class DataConfigure : MonoBehaviour {
 	}
 	
 	public void ShareTwitter(string message){
-		
+		Debug.Log ("Share Twitter : "+message);
 	}
 	
 	
 	public void ShareTwitter(string message,Texture2D image){
-		
+		Debug.Log ("Share Twitter : "+message+" : Images");
 	}
 	
 	public AudioObject PlaySound(string id,float pitch=1){
