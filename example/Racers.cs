@@ -54,7 +54,7 @@ public static partial class Game {
 
 		r.body = Part<Transform>(r, "Body", Vector3.zero);
 		Transform pivot = Part<Transform>(r.body, "BodyPivot", Vector3.zero);
-		Renderer paint = Part<Renderer>(pivot, number.ToString("D2") + "Body", Vector3.zero);
+		Renderer paint = Part<MeshRenderer>(pivot, number.ToString("D2") + "Body", Vector3.zero);
 		paint.sharedMaterials = new[] { new Material { name = "Body" }, new Material { name = "Window" } };
 		r.appearanceRefit = Part<AppearanceRefit>(r, "AppearanceRefit", Vector3.zero);
 		r.appearanceRefit.bodyMaterial.Add(paint.sharedMaterials[0]);

@@ -163,6 +163,31 @@ public class RaceTests : Play {
 	}
 
 	[Fact]
+	public void AChallengerTooFarAheadEasesOff() {
+		PlayerPrefs.SetInt("GameModeItem:Challenge", 1);
+		Race("challenge");
+		Countdown();
+		ChallengeNpc rival = Center.npcFactory.currentChallenger;
+		rival.ZPosition = Center.playerCar.ZPosition + ConstDataConfigure.ChallengeNpcMaxForwardOffset * 1.8f;
+		Do("wait 0.05");
+		Assert.True(rival.accelerationDir < 1f);
+	}
+
+	[Fact]
+	public void TheRoadsBeginWithTheAssignedRoadWhenCrossingsAreUnused() {
+		Race("oneWayFourLane");
+		RoadControlCenter roads = Center.roadControlCenter;
+		foreach (RoadConfigure road in roads.currentRoadList.ToArray()) {
+			roads.SetRoadUnused(road);
+		}
+		roads.unUsedRoadList[0].roadSubType = -1;
+		roads.initRoad = roads.unUsedRoadList[roads.unUsedRoadList.Count - 1];
+		roads.randomInitRoadIndex = false;
+		roads.Init();
+		Assert.Same(roads.initRoad, roads.currentRoadList[0]);
+	}
+
+	[Fact]
 	public void CasualHasNoGameOver() {
 		Race("casual");
 		Countdown();
@@ -213,6 +238,7 @@ public class RaceTests : Play {
 		Assert.True(Number(shown, "distanceCoins") > 0f);
 		Assert.Equal(panel.totalCoin, (int)Number(shown, "totalCoinsCoins"));
 		Assert.Equal(panel.totalCoin, Data.gameCoins);
+		Assert.All(panel.itemDetailList.Where(d => d.gameObject.activeSelf), d => Assert.Equal(d.targetValue.ToString(d.valueStringFormat) + d.targetCoinCount, d.itemValue.text + d.itemCoinValue.text));
 		int score = (int)Center.gamePlaymenu.totalScore;
 		Assert.InRange(Data.LoadBestScore(GameMode.OneWayFourLane, TimeType.Day).score, 1, score);
 		Assert.Equal(score, PlayerPrefs.GetInt("hsmodeOneWayFourLaneDay"));

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The rules the menus and the race rest on: scores, coins, saved cars and achievements.
+// The rules the menus and the race rest on: scores, coins, saved cars, achievements, traffic braking and gear changes.
 public class RuleTests : Play {
 
 	[Fact]
@@ -71,6 +71,37 @@ public class RuleTests : Play {
 		AchievementRecord fresh = Assert.Single(Data.LoadNewAchievementRecord());
 		Assert.Equal(2, fresh.achievementId);
 		Assert.False(fresh.hasGetFlag);
+	}
+
+	[Fact]
+	public void SavedFloatListsReadBackTheSameWhereTheDecimalSeparatorIsAComma() {
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try {
+			float[] saved = { 1.5f, 250f, 0.25f };
+			float[] loaded = new float[3];
+			ConstDataConfigure.String2Array(ref loaded, ConstDataConfigure.Array2String(ref saved));
+			Assert.Equal(saved, loaded);
+		} finally {
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void TrafficBrakesHardestWhenTheCarAheadIsClosest() {
+		TrafficNpc npc = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/Npcs/01Sedan"))).GetComponent<TrafficNpc>();
+		npc.currentSpeed = 20f;
+		npc.ForwardBrake(16f, new Vector3(0f, 0f, 0.5f));
+		Assert.True(npc.currentSpeed < 20f);
+	}
+
+	[Fact]
+	public void ChangingGearEntersTheGearChangeState() {
+		GameObject car = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Racers/Racer1"));
+		Racer racer = car.GetComponent<Racer>();
+		racer.vehicleExhaustType = ExhaustType.AccelerationFireAndHighSpeedSmokeWithChangeGear;
+		racer.BeginChangeGears();
+		Assert.True(racer.inChangeGears);
 	}
 
 	static Performance Car(int number) {

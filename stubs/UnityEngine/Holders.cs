@@ -67,8 +67,11 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Renderer : Component {
+	public abstract class Renderer : Component {
 		public Material[] sharedMaterials = new Material[0];
+	}
+
+	public class MeshRenderer : Renderer {
 	}
 
 	public class Mesh : Object {

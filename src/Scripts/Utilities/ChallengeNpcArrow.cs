@@ -35,7 +35,7 @@ public class ChallengeNpcArrow : MonoBehaviour
     public float percentLerp;
     public Vector2 cameraDistaceLimitRange;
 
-    public float roadArrowLightFlashInterval = -0.5f;
+    public float roadArrowLightFlashInterval = 0.5f;
     public bool showRoadArrow;
     public Transform roadArrowTransformParent;
     public tk2dSprite roadArrow;
@@ -166,6 +166,7 @@ public class ChallengeNpcArrow : MonoBehaviour
         {
             if (resetRoadArrowLightIndex < roadArrowLight.Length)
             {
+                roadArrowLight[currentRoadArrowLightIndex].scale = Vector3.zero;
                 currentRoadArrowLightIndex = resetRoadArrowLightIndex;
             }
             roadArrowLightFlashLeftTime = roadArrowLightFlashInterval;

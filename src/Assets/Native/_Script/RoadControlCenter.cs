@@ -115,9 +115,9 @@ public class RoadControlCenter : PropertyAccessor {
 		
 	
 		 
-		if( initRoad != null && unUsedRoadList.IndexOf(initRoad) != -1)
+		if( initRoad != null && tempList.IndexOf(initRoad) != -1)
 		{
-			initRoadIndex = unUsedRoadList.IndexOf(initRoad);
+			initRoadIndex = tempList.IndexOf(initRoad);
 		}
 		if (initRoad == null || (randomInitRoadIndex && freeRandomRoad))
 		{
@@ -142,6 +142,8 @@ public class RoadControlCenter : PropertyAccessor {
 			if(RunOut(currentRoadList[i]) )
 			{
 				SetRoadUnused(currentRoadList[i]);
+				i--;
+				continue;
 			}
 			
 			//limit the camera height

@@ -566,7 +566,7 @@ public class TrafficNpc : PropertyAccessor
         {
             currentSpeed -= ConstDataConfigure.TrafficNpcBrakeSecondSpeed * 4.0f * (checkDistance / (Mathf.Max(ConstDataConfigure.TrafficNpcRaycastMinDistance, hitDistanceVector.magnitude))) * Time.fixedDeltaTime;
         }
-        else if (hitDistanceVector.magnitude > checkDistance / 16.0f)
+        else
         {
             currentSpeed -= ConstDataConfigure.TrafficNpcBrakeSecondSpeed * 16.0f * (checkDistance / (Mathf.Max(ConstDataConfigure.TrafficNpcRaycastMinDistance, hitDistanceVector.magnitude))) * Time.fixedDeltaTime;
         }

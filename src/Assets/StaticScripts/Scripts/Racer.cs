@@ -529,7 +529,7 @@ public class Racer : PropertyAccessor
 	{
 		if (racerBoxCollider == null)
 		{
-			racerBoxCollider = gameControlCenter.GetComponent<BoxCollider>();
+			racerBoxCollider = GetComponent<BoxCollider>();
 		}
 		if (racerBoxCollider != null)
 		{
@@ -971,7 +971,6 @@ public class Racer : PropertyAccessor
 					{
 						if (triggerInList.Count > 0)
 						{
-							MyRigidbody.AddForce(performance.handlingAddSpeed * MyRigidbody.mass * Mathf.Min(1f, Mathf.Abs(ctrlDir) * 4f), 0f, 0f);
 							MyRigidbody.AddForce(performance.handlingAddSpeed * MyRigidbody.mass * Mathf.Min(1f, Mathf.Abs(ctrlDir)), 0f, 0f);
 						}
 						else
@@ -1242,6 +1241,7 @@ public class Racer : PropertyAccessor
 	{
 		if (!inChangeGears && (vehicleExhaustType == ExhaustType.AccelerationFireAndHighSpeedSmokeWithChangeGear || vehicleExhaustType == ExhaustType.HighSpeedFireAndLowSpeedSmokeWithChangeGear))
 		{
+			inChangeGears = true;
 			motoSoundCurrentPitch = (motoSoundPitchRange.x + motoSoundPitchRange.y) / 2f;
 			changeGeraLeftTime = changeGearIntervalTime;
 			for (int i = 0; i < changeGearExhaust.Length; i++)
@@ -1471,11 +1471,11 @@ public class Racer : PropertyAccessor
 				{
 					if (XPosition - collisionInTrafficNpcList[i].XPosition > 0f)
 					{
-						MyTransform.Translate(ConstDataConfigure.TrafficNpcCollisionInMinSecondSpeed * Time.fixedDeltaTime, 0f, 0f);
+						MyTransform.Translate(ConstDataConfigure.TrafficNpcCollisionInMinSecondSpeed * Time.deltaTime, 0f, 0f);
 					}
 					else if (XPosition - collisionInTrafficNpcList[i].XPosition < 0f)
 					{
-						MyTransform.Translate((0f - ConstDataConfigure.TrafficNpcCollisionInMinSecondSpeed) * Time.fixedDeltaTime, 0f, 0f);
+						MyTransform.Translate((0f - ConstDataConfigure.TrafficNpcCollisionInMinSecondSpeed) * Time.deltaTime, 0f, 0f);
 					}
 				}
 			}

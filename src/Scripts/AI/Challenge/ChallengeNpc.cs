@@ -158,7 +158,7 @@ public class ChallengeNpc : PropertyAccessor
 		{
 			if (performance.bodyColorCurrentIndex == gameControlCenter.playerCar.performance.bodyColorCurrentIndex)
 			{
-				performance.bodyColorCurrentIndex += Random.Range(0, performance.bodyColorGradeArray.Length * 100) % (performance.bodyColorGradeArray.Length - 1);
+				performance.bodyColorCurrentIndex += 1 + Random.Range(0, performance.bodyColorGradeArray.Length * 100) % Mathf.Max(1, performance.bodyColorGradeArray.Length - 1);
 				performance.bodyColorCurrentIndex %= performance.bodyColorGradeArray.Length;
 			}
 		}

@@ -448,7 +448,10 @@ public class NpcFactory : PropertyAccessor
 					currentChallenger.ZPosition = ConstDataConfigure.ChallengeNpcMaxForwardOffset * 2f + gameControlCenter.playerCar.ZPosition;
 				}
 			}
-			challengeNpcControlVector.y = 1;
+			else
+			{
+				challengeNpcControlVector.y = 1;
+			}
 
 			if (countChallengeLeftTime)
 			{
