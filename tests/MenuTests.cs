@@ -33,6 +33,10 @@ public class MenuTests : Play {
 		Assert.Contains("text nameTextMesh: Ann", shown);
 		Assert.Contains("text totalScoreTextMesh: 4500", shown);
 		Assert.Contains("text nameTextMesh: Bob", shown);
+		GeneralLeaderBoardItem item = UnityEngine.Object.FindObjectsOfType<GeneralLeaderBoardItem>()[0];
+		item.Fresh(Data.oneWayFourLaneHighScoreList[0], null, null, Data.timeTrialHighScoreList[0], null);
+		Assert.Equal(4500, item.totalScore);
+		Assert.Equal("Ann", item.playerName);
 		Do("click leaderBoardBackButton", "wait 0.5");
 		Assert.Null(Commands.Button("leaderBoardBackButton"));
 	}
@@ -189,6 +193,18 @@ public class MenuTests : Play {
 	}
 
 	// Mode select
+
+	[Fact]
+	public void TheModeListFlickedLeftSlowsDownAsFastAsFlickedRight() {
+		Open("ModesSelect");
+		ModesSelect modes = UnityEngine.Object.FindObjectsOfType<ModesSelect>()[0];
+		modes.yRotationSpeed = modes.yRotationMinSpeed * 20f;
+		Do("wait 0.5");
+		float right = modes.yRotationSpeed;
+		modes.yRotationSpeed = -modes.yRotationMinSpeed * 20f;
+		Do("wait 0.5");
+		Assert.Equal(-right, modes.yRotationSpeed, 1);
+	}
 
 	[Fact]
 	public void EachModeLeadsToTheEnvironmentSelect() {

@@ -803,7 +803,7 @@ public class Garage : MonoBehaviour {
 		}
 		else
 		{
-			Vector3 currentLocalPosition = bodyColorCustomTransform.localPosition;
+			Vector3 currentLocalPosition = wheelCustomTransform.localPosition;
 			currentLocalPosition.x = wheelListTransformPosition.x;
 			HOTween.To(wheelCustomTransform, wheellistMoveDurationTime, new TweenParms().Prop("localPosition", currentLocalPosition));
 			HOTween.To(bodyColorCustomButton.MyTransform, bodyColorScaleDurationTime, new TweenParms().Prop("localScale", Vector3.one).Delay(wheellistMoveDurationTime).OnComplete(CustomButtonEnable));

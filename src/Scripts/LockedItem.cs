@@ -75,23 +75,23 @@ public class LockedItem : PropertyAccessor {
 	}
 	
 	public void ToggleChildObject(bool flag){
-		if(lockButton!=null && lockButton.transform.parent!=this){
+		if(lockButton!=null && lockButton.transform.parent!=transform){
 			lockButton.gameObject.SetActive(flag);
 		}
-		if(priceText!=null && priceText.transform.parent!=this){
+		if(priceText!=null && priceText.transform.parent!=transform){
 			priceText.gameObject.SetActive(flag);
 		}
 		 
-		if(coinSprite!=null&& coinSprite.transform.parent!=this){
+		if(coinSprite!=null&& coinSprite.transform.parent!=transform){
 			coinSprite.gameObject.SetActive(flag);
 		}
-		if(lockSprite!=null&& lockSprite.transform.parent!=this){
+		if(lockSprite!=null&& lockSprite.transform.parent!=transform){
 			lockSprite.gameObject.SetActive(flag);
 		} 
-		if(lockMask!=null&& lockMask.transform.parent!=this){
+		if(lockMask!=null&& lockMask.transform.parent!=transform){
 			lockMask.gameObject.SetActive(flag);
 		} 
-		if(unlockSprite!=null&& unlockSprite.transform.parent!=this){
+		if(unlockSprite!=null&& unlockSprite.transform.parent!=transform){
 			unlockSprite.gameObject.SetActive(flag);
 		}
 	}
@@ -118,7 +118,7 @@ public class LockedItem : PropertyAccessor {
 		unlockSprite.color = tempColor;
 		tempColor.a = 1f;
 		HOTween.To(unlockSprite,unlockTweenTime,new TweenParms().Prop("color",tempColor).Loops(2,LoopType.Yoyo));
-		Invoke("Unlock",unlockTweenTime);
+		Invoke("Unlock",unlockTweenTime*2f);
 		Invoke("PlayUnlockSound",unlockTweenTime);
 	}
 	

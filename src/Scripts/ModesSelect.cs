@@ -188,7 +188,7 @@ public class ModesSelect : MonoBehaviour {
 			CalculateModeIndex();
 		}else{
 			modeList.YLocalRotation +=yRotationSpeed*Time.deltaTime; 
-			yRotationSpeed=Mathf.MoveTowards(yRotationSpeed,0f,Mathf.Max(yRotationDrag,yRotationSpeed/2f)*Time.deltaTime); 
+			yRotationSpeed=Mathf.MoveTowards(yRotationSpeed,0f,Mathf.Max(yRotationDrag,Mathf.Abs(yRotationSpeed)/2f)*Time.deltaTime); 
 			CalculateModeIndex();
 			ZoominModeButton=false;
 		}
@@ -372,7 +372,7 @@ public class ModesSelect : MonoBehaviour {
 		topTenButton.enabled=enableFlag;
 		moreGamesButton.enabled=enableFlag;
 		removeAdsButton.enabled=enableFlag;
-		topTenButton.enabled=enableFlag;
+		backButton.enabled=enableFlag;
 		achievementButton.enabled=enableFlag;
 		modeRotationButton.enabled=enableFlag;
 		dataConfigure.SetGameCoinButtonEnable(enableFlag);

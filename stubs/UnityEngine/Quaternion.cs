@@ -56,6 +56,13 @@ namespace UnityEngine {
 			return m < 1E-6f ? identity : new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m);
 		}
 
+		// Turns from a towards b by at most maxDegreesDelta (interpolated along the way, as Lerp does).
+		public static Quaternion RotateTowards(Quaternion a, Quaternion b, float maxDegreesDelta) {
+			float dot = Math.Min(1f, Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w));
+			float angle = (float)(Math.Acos(dot) * 360.0 / Math.PI);
+			return angle < 1E-4f ? b : Lerp(a, b, maxDegreesDelta / angle);
+		}
+
 		public static Quaternion LookRotation(Vector3 forward) {
 			Vector3 f = forward.normalized;
 			if (f.magnitude < 0.5f) return identity;

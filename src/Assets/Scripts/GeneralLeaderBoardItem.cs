@@ -49,7 +49,7 @@ public class GeneralLeaderBoardItem : MonoBehaviour {
 	    itemRecordList.Add(timeTrialRecord);
 	    itemRecordList.Add(timeAttackRecord);
 
-		Fresh(itemRecordList);
+		Fresh(new List<HighScoreRecord>(itemRecordList));
 	}
 	
 	

@@ -51,5 +51,7 @@ public class HighScoreItem : MonoBehaviour {
 		}
 
 		specialFrame.scale = Vector3.zero;
+		HOTween.Kill(transform);
+		transform.localScale = Vector3.one;
 	}
 }

@@ -818,7 +818,7 @@ public class PlayingMenu : MonoBehaviour {
 					//正常状态
 					else
 					{
-						challengeTimeLeftTextMesh.color = challengeDefeatedLeftTimeTweenLeftTime / challengeDefeatedLeftTimeTweenHighLightInterval * 
+						challengeTimeLeftTextMesh.color = challengeDefeatedLeftTimeTweenLeftTime / challengeDefeatedLeftTimeTweenNormaltInterval * 
 											(challengeDefeatedLeftTimeTweenNormalColor - challengeDefeatedLeftTimeTweenHighLightColor) + challengeDefeatedLeftTimeTweenHighLightColor;
 					}
 					challengeDefeatedLeftTimeTweenLeftTime -= Time.deltaTime;
@@ -848,7 +848,7 @@ public class PlayingMenu : MonoBehaviour {
 					}
 					else
 					{
-						challengeTimeLeftTextMesh.color = challengeDefeatedLeftTimeWarningLeftTime / challengeDefeatedLeftTimeTweenHighLightInterval * 
+						challengeTimeLeftTextMesh.color = challengeDefeatedLeftTimeWarningLeftTime / challengeDefeatedLeftTimeWarningNormaltInterval * 
 											(challengeDefeatedLeftTimeNormalColor - challengeDefeatedLeftTimeWarningHightLightColor) + challengeDefeatedLeftTimeWarningHightLightColor;
 					}
 					challengeDefeatedLeftTimeWarningLeftTime -= Time.deltaTime;
@@ -856,7 +856,7 @@ public class PlayingMenu : MonoBehaviour {
 					{
 						if(challengeDefeatedLeftTimeWarningHighLightFlag)
 						{
-							challengeDefeatedLeftTimeWarningLeftTime = challengeDefeatedLeftTimeTweenNormaltInterval;
+							challengeDefeatedLeftTimeWarningLeftTime = challengeDefeatedLeftTimeWarningNormaltInterval;
 						}
 						else
 						{

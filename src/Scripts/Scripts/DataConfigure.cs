@@ -653,7 +653,7 @@ public class DataConfigure : MonoBehaviour {
 			PlaySound("GainCoins");
 		}
 		
-		if(!ConstDataConfigure.MaxCoinsCountGainCut && 
+		if(ConstDataConfigure.MaxCoinsCountGainCut && 
 		   (!buyCoinFlag || ConstDataConfigure.MaxCoinsCountBuyCut)){
 			
 			if(gameCoins+gainCoinsCount <= ConstDataConfigure.MaxCoinsCount){

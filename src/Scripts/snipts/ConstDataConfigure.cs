@@ -707,7 +707,7 @@ public class ConstDataConfigure
 	public static string Array2String(ref float[] array){
 		string ret = string.Empty;
 		for(int i = 0;i<array.Length;i++){
-			ret = ret + array[i].ToString() + ",";
+			ret = ret + array[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
 		}
 		if(ret.Length > 0){
 			ret = ret.Substring(0,ret.Length - 1);
@@ -754,7 +754,7 @@ public class ConstDataConfigure
 	public static void String2Array(ref float[] array,string targetString){
 		string[] strArray = targetString.Split(',');
 		for(int i =0;i<strArray.Length && i<array.Length;i++){
-			array[i] = float.Parse(strArray[i]);
+			array[i] = float.Parse(strArray[i], System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 	public static System.Collections.Generic.List<AchievementRecord> String2Array(string targetString){
@@ -775,6 +775,7 @@ public class ConstDataConfigure
 	//UILabelTime
 	public static string GetDayTypeString(float secondValue,int darkLeng = 0,bool longType = false){
 		string result = string.Empty;
+		if(darkLeng > 0){secondValue = (float)System.Math.Round(secondValue,darkLeng);}
 		int temp = Mathf.FloorToInt(secondValue);
 		int hour = temp / (60 * 60);
 		int minute = (temp % (60 * 60)) / 60;

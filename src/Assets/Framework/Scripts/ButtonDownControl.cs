@@ -23,11 +23,11 @@ public class ButtonDownControl :PropertyAccessor
     {
         if (buttonDownFlag)
         {
-            transform.localRotation = Quaternion.Euler(Vector3.MoveTowards(MyTransform.localRotation.eulerAngles, btnDownRotation, downRotationSpeed * Time.deltaTime));
+            transform.localRotation = Quaternion.RotateTowards(MyTransform.localRotation, Quaternion.Euler(btnDownRotation), downRotationSpeed * Time.deltaTime);
         }
         else
         {
-            transform.localRotation = Quaternion.Euler(Vector3.MoveTowards(MyTransform.localRotation.eulerAngles, btnNormalRotation, UpRotationSpeed * Time.deltaTime));
+            transform.localRotation = Quaternion.RotateTowards(MyTransform.localRotation, Quaternion.Euler(btnNormalRotation), UpRotationSpeed * Time.deltaTime);
         }
     }
 

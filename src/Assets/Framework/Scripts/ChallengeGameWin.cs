@@ -70,11 +70,11 @@ public class ChallengeGameWin : MonoBehaviour
 			HOTween.To(stars[i], tweenStarsTime, new TweenParms().Prop("scale", zoomInTitleScale).UpdateType(UpdateType.TimeScaleIndependentUpdate).Delay(twwenTitleTime * 2f));
 			HOTween.To(stars[i], tweenStarsTime, new TweenParms().Prop("scale", zoomOutTitleScale).UpdateType(UpdateType.TimeScaleIndependentUpdate).Delay(twwenTitleTime * 2f + tweenStarsTime));
 		}
-        totalTweenTime += Mathf.Max(totalTweenTime, tweenStarsTime);
+        totalTweenTime += twwenTitleTime * 2f + tweenStarsTime * 2f;
     }
 
     public float GetTotalTweenTime()
     {
-        return notificationTweenPositionTime + notificationTweenColorTime + notificationDurationTime + Mathf.Max(totalTweenTime, tweenStarsTime);
+        return totalTweenTime + notificationDurationTime + twwenTitleTime * 2f + tweenStarsTime * 2f;
     }
 }

@@ -222,7 +222,7 @@ public class Achievement : MonoBehaviour
         else
         {
             HOTween.Kill(achievementRootTransform);
-            achievementRootTransform.localPosition = showInitLocalPosition;
+            achievementRootTransform.localPosition = showLocalPosition;
             HOTween.To(achievementRootTransform, tweenTime, new TweenParms().Prop("localPosition", hideLocalPosition).UpdateType(UpdateType.TimeScaleIndependentUpdate).OnComplete(EndHide));
         }
         if (achievementButton != null)
@@ -484,6 +484,7 @@ public class Achievement : MonoBehaviour
         beginPosition = UICamera.ScreenToWorldPoint(Input.mousePosition);
         inTouch = true;
         preMousePosition = beginPosition;
+        currentMousePosition = beginPosition;
     }
 
     //结束成就列表滚动
@@ -630,7 +631,7 @@ public class Achievement : MonoBehaviour
     public int GetScrollIndex(float ylocalPosition)
     {
         int index = (int)((achievementItemListParent.YLocalPosition) / achievementItemYOfffset);
-        if (index * achievementItemYOfffset > ylocalPosition + achievementItemYOfffset * .5f)
+        if (index * achievementItemYOfffset + achievementItemYOfffset * .5f < ylocalPosition)
         {
             index++;
         }

@@ -91,6 +91,7 @@ public class GameOverItemDetail : MonoBehaviour {
 	}
 	
 	public void EndTween () {
+		Update ();
 		inTweening = false;
 	}
 	
