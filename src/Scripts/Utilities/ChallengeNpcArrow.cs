@@ -67,7 +67,7 @@ public class ChallengeNpcArrow : MonoBehaviour
             {
                 // 获取当前摄像机视距距离，根据world distance刻度将箭头拉近至视线内距离，决定箭头水平坐标（变道中除外）
                 headArrowZoomTargetVector3 = Vector3.right;
-                headArrowZoomTargetVector3.x = 1 * 1;
+                headArrowZoomTargetVector3.x = 1;
                 headArrow.scale = headArrowZoomTargetVector3;
                 challengeName.scale = headArrowZoomTargetVector3;
                 headArrowTransformParent.localScale = headArrowZoomTargetVector3;

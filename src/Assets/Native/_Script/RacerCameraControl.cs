@@ -95,7 +95,7 @@ public class RacerCameraControl : PropertyAccessor
 		
 		highLimitCameraPositionValue.z = tempHeightCameraPosition.z;
 		
-		if(gameControlCenter.dataConfigure.currentTimeType == 0)
+		if(gameControlCenter.dataConfigure.currentTimeType == TimeType.Day)
 		{
 			blurValueRange.y = dayMotionBlurValue;
 		}else{
@@ -268,12 +268,9 @@ public class RacerCameraControl : PropertyAccessor
 		
 		if(highLimitRoad != null)
 		{
-			
+			if(currentCameraIndex == 0)
 			{
-				if(currentCameraIndex == 0)
-				{
-					NextCameraView();
-				}
+				NextCameraView();
 			}
 		}
 		
@@ -297,13 +294,13 @@ public class RacerCameraControl : PropertyAccessor
 	
 	public float GetCurentCameraForardDistance()
 	{
-		float temp = 0;
+		float forwardDistance = 0;
 		if(CameraViewForwardDistance.Length > 0)
 		{
-			temp = CameraViewForwardDistance[Mathf.Clamp(currentCameraIndex,0,CameraViewForwardDistance.Length - 1)];
+			forwardDistance = CameraViewForwardDistance[Mathf.Clamp(currentCameraIndex,0,CameraViewForwardDistance.Length - 1)];
 		}
 		
-		return temp;
+		return forwardDistance;
 	}
 	
 	public void TransformCamera()

@@ -285,11 +285,11 @@ public class TrafficNpc : PropertyAccessor
     }
     public void SetHeadBeamLightHeight(float heigh)
     {
-        Vector3 localPosition = headLights[2].position;
+        Vector3 beamPosition = headLights[2].position;
 
-        localPosition.y = heigh;
+        beamPosition.y = heigh;
 
-        headLights[2].position = localPosition;
+        headLights[2].position = beamPosition;
     }
 
     public void InitPropertyLocation()
@@ -482,8 +482,7 @@ public class TrafficNpc : PropertyAccessor
 
     public PropertyAccessor GetLocationPropertyAccessor(int xIndex, int yIndex)
     {
-        int locationIndex = GetPropertyLocationArrayIndex(xIndex, yIndex);
-        return locationPropertyAccessor[locationIndex];
+        return locationPropertyAccessor[GetPropertyLocationArrayIndex(xIndex, yIndex)];
     }
 
     public int GetPropertyLocationArrayIndex(int xIndex, int yIndex)

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using UnityEngine;
 
 public class Racer : PropertyAccessor
@@ -347,46 +345,46 @@ public class Racer : PropertyAccessor
 	public void InitLenTransforms()
 	{
 		bodyMeshCollider = appearanceRefit.bodyRenders[0].gameObject.GetComponent<MeshCollider>();
-		Transform transform = body.Find("BodyPivot/Lens");
-		List<LensFlare> list = new List<LensFlare>();
-		List<LensFlare> list2 = new List<LensFlare>();
+		Transform lensRoot = body.Find("BodyPivot/Lens");
+		List<LensFlare> headLensList = new List<LensFlare>();
+		List<LensFlare> brakeLensList = new List<LensFlare>();
 		LensFlare lensFlare = null;
-		Transform transform2 = null;
-		for (int i = 0; i < transform.childCount; i++)
+		Transform lensChild = null;
+		for (int i = 0; i < lensRoot.childCount; i++)
 		{
-			transform2 = transform.GetChild(i);
-			if (transform2.name.Contains("LensFlare"))
+			lensChild = lensRoot.GetChild(i);
+			if (lensChild.name.Contains("LensFlare"))
 			{
-				lensFlare = transform2.gameObject.GetComponent<LensFlare>();
-				if (transform2.name.Contains("Brake"))
+				lensFlare = lensChild.gameObject.GetComponent<LensFlare>();
+				if (lensChild.name.Contains("Brake"))
 				{
 					if (lensFlare != null)
 					{
-						list2.Add(lensFlare);
+						brakeLensList.Add(lensFlare);
 					}
 				}
-				else if (transform2.name.Contains("Head") && lensFlare != null)
+				else if (lensChild.name.Contains("Head") && lensFlare != null)
 				{
-					list.Add(lensFlare);
+					headLensList.Add(lensFlare);
 				}
 			}
 		}
-		if (list.Count > 0)
+		if (headLensList.Count > 0)
 		{
-			headLens = new LensFlare[list.Count];
+			headLens = new LensFlare[headLensList.Count];
 			for (int j = 0; j < headLens.Length; j++)
 			{
-				headLens[j] = list[j];
+				headLens[j] = headLensList[j];
 			}
 			headLensFlareLightOnIntensity = headLens[0].brightness;
 			headLensFlareLightOffIntensity = 0f;
 		}
-		if (list2.Count > 0)
+		if (brakeLensList.Count > 0)
 		{
-			brakeLens = new LensFlare[list2.Count];
+			brakeLens = new LensFlare[brakeLensList.Count];
 			for (int k = 0; k < brakeLens.Length; k++)
 			{
-				brakeLens[k] = list2[k];
+				brakeLens[k] = brakeLensList[k];
 			}
 			brakeLensFlareLightOnIntensity = brakeLens[0].brightness;
 			brakeLensFlareLightOffIntensity = 0f;
@@ -395,30 +393,30 @@ public class Racer : PropertyAccessor
 
 	public void ToggleLensFlare(bool flag)
 	{
-		float num = 0f;
+		float brightness = 0f;
 		if (flag)
 		{
-			num = headLensFlareLightOnIntensity;
+			brightness = headLensFlareLightOnIntensity;
 		}
 		else
 		{
-			num = headLensFlareLightOffIntensity;
+			brightness = headLensFlareLightOffIntensity;
 		}
 		for (int i = 0; i < headLens.Length; i++)
 		{
-			headLens[i].brightness = num;
+			headLens[i].brightness = brightness;
 		}
 		if (flag)
 		{
-			num = brakeLensFlareLightOnIntensity;
+			brightness = brakeLensFlareLightOnIntensity;
 		}
 		else
 		{
-			num = brakeLensFlareLightOffIntensity;
+			brightness = brakeLensFlareLightOffIntensity;
 		}
 		for (int j = 0; j < brakeLens.Length; j++)
 		{
-			brakeLens[j].brightness = num;
+			brakeLens[j].brightness = brightness;
 		}
 	}
 
@@ -546,83 +544,83 @@ public class Racer : PropertyAccessor
 			}
 			else
 			{
-				Debug.Log(base.name + " Racer Trigger is Null");
+				Debug.Log(name + " Racer Trigger is Null");
 			}
 		}
 		else
 		{
-			Debug.Log(base.name + "Racer Collider is Null");
+			Debug.Log(name + "Racer Collider is Null");
 		}
 	}
 
 	public void InitRacerComponents()
 	{
-		Transform transform = MyTransform.FindChild("Wheels");
-		frontWheels[0] = transform.FindChild("WheelFrontLeft");
-		frontWheels[1] = transform.FindChild("WheelFrontRight");
+		Transform wheelsRoot = MyTransform.FindChild("Wheels");
+		frontWheels[0] = wheelsRoot.FindChild("WheelFrontLeft");
+		frontWheels[1] = wheelsRoot.FindChild("WheelFrontRight");
 		appearanceRefit.wheelMeshFilters[0] = frontWheels[0].GetComponent<MeshFilter>();
 		appearanceRefit.wheelMeshFilters[1] = frontWheels[1].GetComponent<MeshFilter>();
-		rearWheels[0] = transform.FindChild("WheelRealLeft");
-		rearWheels[1] = transform.FindChild("WheelRealRight");
+		rearWheels[0] = wheelsRoot.FindChild("WheelRealLeft");
+		rearWheels[1] = wheelsRoot.FindChild("WheelRealRight");
 		appearanceRefit.wheelMeshFilters[2] = rearWheels[0].GetComponent<MeshFilter>();
 		appearanceRefit.wheelMeshFilters[3] = rearWheels[1].GetComponent<MeshFilter>();
 		skidWheels[0] = rearWheels[0].GetComponent<WheelSkidmarks>();
 		skidWheels[1] = rearWheels[1].GetComponent<WheelSkidmarks>();
 		InitAppearanceRefit();
-		ParticleSystem[] componentsInChildren = body.gameObject.GetComponentsInChildren<ParticleSystem>();
-		List<ParticleSystem> list = new List<ParticleSystem>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		ParticleSystem[] bodyParticleSystems = body.gameObject.GetComponentsInChildren<ParticleSystem>();
+		List<ParticleSystem> changeGearExhaustList = new List<ParticleSystem>();
+		for (int i = 0; i < bodyParticleSystems.Length; i++)
 		{
-			if (componentsInChildren[i].name.Equals("ChangeGearExhaust"))
+			if (bodyParticleSystems[i].name.Equals("ChangeGearExhaust"))
 			{
-				list.Add(componentsInChildren[i]);
+				changeGearExhaustList.Add(bodyParticleSystems[i]);
 			}
 		}
-		changeGearExhaust = new ParticleSystem[list.Count];
-		for (int j = 0; j < list.Count; j++)
+		changeGearExhaust = new ParticleSystem[changeGearExhaustList.Count];
+		for (int j = 0; j < changeGearExhaustList.Count; j++)
 		{
-			changeGearExhaust[j] = list[j];
+			changeGearExhaust[j] = changeGearExhaustList[j];
 		}
 	}
 
 	public void InitAppearanceRefit()
 	{
-		Renderer[] componentsInChildren = body.GetComponentsInChildren<Renderer>();
-		Debug.Log("Render Length " + componentsInChildren.Length);
+		Renderer[] renderers = body.GetComponentsInChildren<Renderer>();
+		Debug.Log("Render Length " + renderers.Length);
 		appearanceRefit.bodyMaterial.Clear();
 		appearanceRefit.bodyRenders.Clear();
 		appearanceRefit.bodyMaterialIndexs.Clear();
 		appearanceRefit.windowMaterial.Clear();
 		appearanceRefit.windowRenders.Clear();
 		appearanceRefit.windowMaterialIndexs.Clear();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		for (int i = 0; i < renderers.Length; i++)
 		{
-			int result = 0;
-			if (int.TryParse(componentsInChildren[i].name.Substring(0, 2), out result))
+			int racerNumber = 0;
+			if (int.TryParse(renderers[i].name.Substring(0, 2), out racerNumber))
 			{
-				performance.RacerName = "Racer" + result.ToString();
-				for (int j = 0; j < componentsInChildren[i].sharedMaterials.Length; j++)
+				performance.RacerName = "Racer" + racerNumber.ToString();
+				for (int j = 0; j < renderers[i].sharedMaterials.Length; j++)
 				{
-					Debug.Log("materials Name -->" + componentsInChildren[i].sharedMaterials[j].name);
-					if (componentsInChildren[i].sharedMaterials[j].name.Contains("body") || componentsInChildren[i].sharedMaterials[j].name.Contains("Body") || componentsInChildren[i].sharedMaterials[j].name.Contains("BODY") || componentsInChildren[i].sharedMaterials[j].name.Contains("hull") || componentsInChildren[i].sharedMaterials[j].name.Contains("Hull") || componentsInChildren[i].sharedMaterials[j].name.Contains("HULL"))
+					Debug.Log("materials Name -->" + renderers[i].sharedMaterials[j].name);
+					if (renderers[i].sharedMaterials[j].name.Contains("body") || renderers[i].sharedMaterials[j].name.Contains("Body") || renderers[i].sharedMaterials[j].name.Contains("BODY") || renderers[i].sharedMaterials[j].name.Contains("hull") || renderers[i].sharedMaterials[j].name.Contains("Hull") || renderers[i].sharedMaterials[j].name.Contains("HULL"))
 					{
-						appearanceRefit.bodyMaterial.Add(componentsInChildren[i].sharedMaterials[j]);
-						appearanceRefit.bodyRenders.Add(componentsInChildren[i]);
+						appearanceRefit.bodyMaterial.Add(renderers[i].sharedMaterials[j]);
+						appearanceRefit.bodyRenders.Add(renderers[i]);
 						appearanceRefit.bodyMaterialIndexs.Add(j);
-						Debug.Log("Add Body->" + componentsInChildren[i].name + " Material ->" + componentsInChildren[i].sharedMaterials[j].name + " --> Index " + j);
+						Debug.Log("Add Body->" + renderers[i].name + " Material ->" + renderers[i].sharedMaterials[j].name + " --> Index " + j);
 					}
-					if (componentsInChildren[i].sharedMaterials[j].name.Contains("window") || componentsInChildren[i].sharedMaterials[j].name.Contains("Window"))
+					if (renderers[i].sharedMaterials[j].name.Contains("window") || renderers[i].sharedMaterials[j].name.Contains("Window"))
 					{
-						appearanceRefit.windowMaterial.Add(componentsInChildren[i].sharedMaterials[j]);
-						appearanceRefit.windowRenders.Add(componentsInChildren[i]);
+						appearanceRefit.windowMaterial.Add(renderers[i].sharedMaterials[j]);
+						appearanceRefit.windowRenders.Add(renderers[i]);
 						appearanceRefit.windowMaterialIndexs.Add(j);
-						Debug.Log("Add Windos->" + componentsInChildren[i].name + " Material ->" + componentsInChildren[i].sharedMaterials[j].name + " --> Index " + j);
+						Debug.Log("Add Windos->" + renderers[i].name + " Material ->" + renderers[i].sharedMaterials[j].name + " --> Index " + j);
 					}
 				}
 			}
 			else
 			{
-				Debug.Log("Int Parse Error" + componentsInChildren[i].name);
+				Debug.Log("Int Parse Error" + renderers[i].name);
 			}
 		}
 	}
@@ -630,11 +628,11 @@ public class Racer : PropertyAccessor
 	public void InitPropertyLocation()
 	{
 		locationPropertyAccessor.Clear();
-		Transform transform = new GameObject("locationPropertys").transform;
-		transform.parent = MyTransform;
-		transform.localPosition = Vector3.zero;
-		transform.localRotation = Quaternion.identity;
-		transform.localScale = Vector3.one;
+		Transform locationRoot = new GameObject("locationPropertys").transform;
+		locationRoot.parent = MyTransform;
+		locationRoot.localPosition = Vector3.zero;
+		locationRoot.localRotation = Quaternion.identity;
+		locationRoot.localScale = Vector3.one;
 		Vector3 size = racerBoxCollider.size;
 		width = size.x;
 		length = size.z;
@@ -642,79 +640,78 @@ public class Racer : PropertyAccessor
 		size.y = Mathf.Abs(size.y);
 		size.z = Mathf.Abs(size.z);
 		Vector3 center = racerBoxCollider.center;
-		PropertyAccessor propertyAccessor = null;
-		propertyAccessor = new GameObject("(0, 1)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		PropertyAccessor propertyAccessor = new GameObject("(0, 1)").AddComponent<PropertyAccessor>();
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * center.x + MyTransform.forward * (size.z * 0.5f + center.z);
 		propertyAccessor.name = GetPropertyLocationArrayIndex(0, 1).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(0, 2)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * center.x + MyTransform.forward * (size.z * 0.3f + center.z);
 		propertyAccessor.name = GetPropertyLocationArrayIndex(0, 2).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(0, 0)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * center.x + MyTransform.forward * center.z;
 		propertyAccessor.name = GetPropertyLocationArrayIndex(0, 0).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(0, -2)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * center.x + MyTransform.forward * (0f - size.z) * 0.3f + MyTransform.forward * center.z;
 		propertyAccessor.name = GetPropertyLocationArrayIndex(0, -2).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(0, -1)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * center.x + MyTransform.forward * ((0f - size.z) * 0.5f + center.z);
 		propertyAccessor.name = GetPropertyLocationArrayIndex(0, -1).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(1, 1)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * (size.x * 0.5f + center.x) + MyTransform.forward * (size.z * 0.5f + center.z);
 		propertyAccessor.name = GetPropertyLocationArrayIndex(1, 1).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(1, 2)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * (size.x * 0.5f + center.x) + MyTransform.forward * (size.z * 0.3f + center.z);
 		propertyAccessor.name = GetPropertyLocationArrayIndex(1, 2).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(1, 0)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * (size.x * 0.5f + center.x) + MyTransform.forward * center.z;
 		propertyAccessor.name = GetPropertyLocationArrayIndex(1, 0).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(1, -2)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * (size.x * 0.5f + center.x) + MyTransform.forward * (0f - size.z) * 0.3f + MyTransform.forward * center.z;
 		propertyAccessor.name = GetPropertyLocationArrayIndex(1, -2).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(1, -1)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * (size.x * 0.5f + center.x) + MyTransform.forward * ((0f - size.z) * 0.5f + center.z);
 		propertyAccessor.name = GetPropertyLocationArrayIndex(1, -1).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(-1, 1)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * ((0f - size.x) * 0.5f + center.x) + MyTransform.forward * (size.z * 0.5f + center.z);
 		propertyAccessor.name = GetPropertyLocationArrayIndex(-1, 1).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(-1, 2)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * ((0f - size.x) * 0.5f + center.x) + MyTransform.forward * (size.z * 0.3f + center.z);
 		propertyAccessor.name = GetPropertyLocationArrayIndex(-1, 2).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(-1, 0)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * ((0f - size.x) * 0.5f + center.x) + MyTransform.forward * center.z;
 		propertyAccessor.name = GetPropertyLocationArrayIndex(-1, 0).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(-1, -2)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * ((0f - size.x) * 0.5f + center.x) + MyTransform.forward * (0f - size.z) * 0.3f + MyTransform.forward * center.z;
 		propertyAccessor.name = GetPropertyLocationArrayIndex(-1, -2).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
 		propertyAccessor = new GameObject("(-1, -1)").AddComponent<PropertyAccessor>();
-		propertyAccessor.MyTransform.parent = transform;
+		propertyAccessor.MyTransform.parent = locationRoot;
 		propertyAccessor.MyTransform.position = MyTransform.position + MyTransform.right * ((0f - size.x) * 0.5f + center.x) + MyTransform.forward * ((0f - size.z) * 0.5f + center.z);
 		propertyAccessor.name = GetPropertyLocationArrayIndex(-1, -1).ToString();
 		locationPropertyAccessor.Add(propertyAccessor);
@@ -729,8 +726,7 @@ public class Racer : PropertyAccessor
 	{
 		busySpaceVector.x = float.MaxValue;
 		busySpaceVector.y = float.MinValue;
-		float xPosition = 0f;
-		xPosition = GetLocationPropertyAccessor(-1, 1).XPosition;
+		float xPosition = GetLocationPropertyAccessor(-1, 1).XPosition;
 		if (xPosition < busySpaceVector.x)
 		{
 			busySpaceVector.x = xPosition;
@@ -773,8 +769,7 @@ public class Racer : PropertyAccessor
 	{
 		busySpaceVector.x = float.MaxValue;
 		busySpaceVector.y = float.MinValue;
-		float yPosition = 0f;
-		yPosition = GetLocationPropertyAccessor(-1, 1).YPosition;
+		float yPosition = GetLocationPropertyAccessor(-1, 1).YPosition;
 		if (yPosition < busySpaceVector.x)
 		{
 			busySpaceVector.x = yPosition;
@@ -815,22 +810,21 @@ public class Racer : PropertyAccessor
 
 	public PropertyAccessor GetLocationPropertyAccessor(int xIndex, int yIndex)
 	{
-		int propertyLocationArrayIndex = GetPropertyLocationArrayIndex(xIndex, yIndex);
-		return locationPropertyAccessor[propertyLocationArrayIndex];
+		return locationPropertyAccessor[GetPropertyLocationArrayIndex(xIndex, yIndex)];
 	}
 
 	public int GetPropertyLocationArrayIndex(int xIndex, int yIndex)
 	{
-		int num = 0;
+		int oneBasedIndex = 0;
 		if (yIndex > 1 || yIndex < -1)
 		{
-			num = ((yIndex <= 1) ? (xIndex + 2 + (-yIndex * 2 - 1) * 3) : (xIndex + 2 + yIndex * 2 * 3));
+			oneBasedIndex = yIndex <= 1 ? xIndex + 2 + (-yIndex * 2 - 1) * 3 : xIndex + 2 + yIndex * 2 * 3;
 		}
 		else
 		{
-			num = xIndex + 2 + (yIndex + 1) * 3;
+			oneBasedIndex = xIndex + 2 + (yIndex + 1) * 3;
 		}
-		return num - 1;
+		return oneBasedIndex - 1;
 	}
 
 	private void Update()
@@ -1217,19 +1211,18 @@ public class Racer : PropertyAccessor
 
 	public void FindEngineDamageSmode()
 	{
-		Transform transform = null;
-		transform = base.transform.FindChild("Body/BodyPivot/Exhausts");
-		if (transform != null)
+		Transform exhaustsRoot = transform.FindChild("Body/BodyPivot/Exhausts");
+		if (exhaustsRoot != null)
 		{
-			List<ParticleSystem> list = new List<ParticleSystem>();
-			for (int i = 0; i < transform.childCount; i++)
+			List<ParticleSystem> damagedSmokeList = new List<ParticleSystem>();
+			for (int i = 0; i < exhaustsRoot.childCount; i++)
 			{
-				if (transform.GetChild(i).name.Contains("engineDamagedSmoke"))
+				if (exhaustsRoot.GetChild(i).name.Contains("engineDamagedSmoke"))
 				{
-					list.Add(transform.GetChild(i).gameObject.GetComponent<ParticleSystem>());
+					damagedSmokeList.Add(exhaustsRoot.GetChild(i).gameObject.GetComponent<ParticleSystem>());
 				}
 			}
-			engineDamagedSmoke = list.ToArray();
+			engineDamagedSmoke = damagedSmokeList.ToArray();
 		}
 		else
 		{
@@ -1367,7 +1360,7 @@ public class Racer : PropertyAccessor
 		if (TrafficRacerLayersAndTags.IsTrafficNpcLayerCollider(collisionInfo.collider))
 		{
 			TrafficNpc trafficNpc = collisionInfo.gameObject.GetComponent<TrafficNpc>();
-			if (!(trafficNpc != null))
+			if (trafficNpc == null)
 			{
 				return;
 			}
@@ -1419,55 +1412,54 @@ public class Racer : PropertyAccessor
 	{
 		if (TrafficRacerLayersAndTags.IsTrafficNpcLayerCollider(collisionInfo.collider))
 		{
-			TrafficNpc component = collisionInfo.gameObject.GetComponent<TrafficNpc>();
-			if (component != null)
+			TrafficNpc trafficNpc = collisionInfo.gameObject.GetComponent<TrafficNpc>();
+			if (trafficNpc != null)
 			{
-				collisionInTrafficNpcList.Remove(component);
+				collisionInTrafficNpcList.Remove(trafficNpc);
 			}
 		}
 	}
 
 	public void playparticleSEffect(Vector3 targetPosition, int typeIndex = 0)
 	{
-		Transform transform;
+		Transform effectTransform;
 		if (typeIndex == 1)
 		{
 			PlayHitNpcSound();
 			if (hitNpcParticleSystem == null)
 			{
-				transform = ((GameObject)Object.Instantiate(Resources.Load(TrafficRacerResourcePath.GetCollisionEffectPrefabName(typeIndex)))).transform;
-				hitNpcParticleSystem = transform.gameObject.GetComponent<ParticleSystem>();
+				effectTransform = ((GameObject)Object.Instantiate(Resources.Load(TrafficRacerResourcePath.GetCollisionEffectPrefabName(typeIndex)))).transform;
+				hitNpcParticleSystem = effectTransform.gameObject.GetComponent<ParticleSystem>();
 			}
 			else
 			{
-				transform = hitNpcParticleSystem.transform;
+				effectTransform = hitNpcParticleSystem.transform;
 				hitNpcParticleSystem.Play(true);
 			}
 		}
 		else if (hitGuardParticleSystem == null)
 		{
-			transform = ((GameObject)Object.Instantiate(Resources.Load(TrafficRacerResourcePath.GetCollisionEffectPrefabName(typeIndex)))).transform;
-			hitGuardParticleSystem = transform.gameObject.GetComponent<ParticleSystem>();
+			effectTransform = ((GameObject)Object.Instantiate(Resources.Load(TrafficRacerResourcePath.GetCollisionEffectPrefabName(typeIndex)))).transform;
+			hitGuardParticleSystem = effectTransform.gameObject.GetComponent<ParticleSystem>();
 		}
 		else
 		{
-			transform = hitGuardParticleSystem.transform;
+			effectTransform = hitGuardParticleSystem.transform;
 			hitGuardParticleSystem.Play(true);
 		}
-		transform.parent = MyTransform;
-		transform.position = targetPosition;
+		effectTransform.parent = MyTransform;
+		effectTransform.position = targetPosition;
 	}
 
 	private void CollisionListDeal()
 	{
 		if (collisionInTrafficNpcList.Count > 0)
 		{
-			float current = 90f;
 			int count = collisionInTrafficNpcList.Count;
 			for (int i = 0; i < count; i++)
 			{
-				current = Vector3.Angle(MyTransform.forward, collisionInTrafficNpcList[i].MyTransform.position - MyTransform.position);
-				if (current < 45f && Mathf.Abs(XVelocity) < ConstDataConfigure.TrafficNpcCollisionInMinSecondSpeed)
+				float angle = Vector3.Angle(MyTransform.forward, collisionInTrafficNpcList[i].MyTransform.position - MyTransform.position);
+				if (angle < 45f && Mathf.Abs(XVelocity) < ConstDataConfigure.TrafficNpcCollisionInMinSecondSpeed)
 				{
 					if (XPosition - collisionInTrafficNpcList[i].XPosition > 0f)
 					{

@@ -742,13 +742,12 @@ public class ChallengeNpc : PropertyAccessor
 		tp.MyTransform.position = MyTransform.position + MyTransform.right * (-tpSize.x * 0.5f + tpCenter.x) + MyTransform.forward * (-tpSize.z * 0.5f + tpCenter.z);
 		tp.name = GetPropertyLocationArrayIndex(-1, -1).ToString();
 		locationPropertyAccessor.Add(tp);
-		locationPropertyAccessor.Sort(((PropertyAccessor a, PropertyAccessor b) => int.Parse(a.name) - int.Parse(b.name)));
+		locationPropertyAccessor.Sort((PropertyAccessor a, PropertyAccessor b) => int.Parse(a.name) - int.Parse(b.name));
 	}
 
 	public PropertyAccessor GetLocationPropertyAccessor(int xIndex, int yIndex)
 	{
-		int tpArrayIndex = GetPropertyLocationArrayIndex(xIndex, yIndex);
-		return locationPropertyAccessor[tpArrayIndex];
+		return locationPropertyAccessor[GetPropertyLocationArrayIndex(xIndex, yIndex)];
 	}
 
 	public int GetPropertyLocationArrayIndex(int xIndex, int yIndex)
@@ -835,8 +834,8 @@ public class ChallengeNpc : PropertyAccessor
 		sideBrakeHit = false;
 		RaycastHit tpRaycastHitInfo;
 		Vector3 tpCenterPosition = GetLocationPropertyAccessor(1 * direction, 0).MyTransform.position + Vector3.up * ConstDataConfigure.TrafficNpcRaycastHeightOffset;
-		Vector3 tpCheckAngle = MyTransform.right * direction;
-		if (Physics.Raycast(tpCenterPosition, tpCheckAngle, out tpRaycastHitInfo, tightRayDistance, raycastLayers.value) && CheckRaycastHit(tpRaycastHitInfo.collider))
+		Vector3 tpCheckDirection = MyTransform.right * direction;
+		if (Physics.Raycast(tpCenterPosition, tpCheckDirection, out tpRaycastHitInfo, tightRayDistance, raycastLayers.value) && CheckRaycastHit(tpRaycastHitInfo.collider))
 		{
 			sideBrakeHit = true;
 			return sideBrakeHit;
@@ -844,15 +843,15 @@ public class ChallengeNpc : PropertyAccessor
 		if (Mathf.Abs(challengeNpcBoxCollider.size.z) > 5)
 		{
 			tpCenterPosition = GetLocationPropertyAccessor(1 * direction, 2).MyTransform.position + Vector3.up * ConstDataConfigure.TrafficNpcRaycastHeightOffset;
-			tpCheckAngle = MyTransform.right * direction;
-			if (Physics.Raycast(tpCenterPosition, tpCheckAngle, out tpRaycastHitInfo, tightRayDistance, raycastLayers.value) && CheckRaycastHit(tpRaycastHitInfo.collider))
+			tpCheckDirection = MyTransform.right * direction;
+			if (Physics.Raycast(tpCenterPosition, tpCheckDirection, out tpRaycastHitInfo, tightRayDistance, raycastLayers.value) && CheckRaycastHit(tpRaycastHitInfo.collider))
 			{
 				sideBrakeHit = true;
 				return sideBrakeHit;
 			}
 			tpCenterPosition = GetLocationPropertyAccessor(1 * direction, -2).MyTransform.position + Vector3.up * ConstDataConfigure.TrafficNpcRaycastHeightOffset;
-			tpCheckAngle = MyTransform.right * direction;
-			if (Physics.Raycast(tpCenterPosition, tpCheckAngle, out tpRaycastHitInfo, tightRayDistance, raycastLayers.value) && CheckRaycastHit(tpRaycastHitInfo.collider))
+			tpCheckDirection = MyTransform.right * direction;
+			if (Physics.Raycast(tpCenterPosition, tpCheckDirection, out tpRaycastHitInfo, tightRayDistance, raycastLayers.value) && CheckRaycastHit(tpRaycastHitInfo.collider))
 			{
 				sideBrakeHit = true;
 				return sideBrakeHit;
@@ -860,15 +859,15 @@ public class ChallengeNpc : PropertyAccessor
 		}
 		tightRayDistance = ConstDataConfigure.TrafficNpcRaycastSideDistance * ConstDataConfigure.TrafficNpcRaycastSideScale;
 		tpCenterPosition = GetLocationPropertyAccessor(1 * direction, 1).MyTransform.position + Vector3.up * ConstDataConfigure.TrafficNpcRaycastHeightOffset;
-		tpCheckAngle = Quaternion.AngleAxis(-ConstDataConfigure.TrafficNpcRaycastSideAngle * direction, MyTransform.up) * MyTransform.right * direction;
-		if (Physics.Raycast(tpCenterPosition, tpCheckAngle, out tpRaycastHitInfo, tightRayDistance, raycastLayers.value) && CheckRaycastHit(tpRaycastHitInfo.collider))
+		tpCheckDirection = Quaternion.AngleAxis(-ConstDataConfigure.TrafficNpcRaycastSideAngle * direction, MyTransform.up) * MyTransform.right * direction;
+		if (Physics.Raycast(tpCenterPosition, tpCheckDirection, out tpRaycastHitInfo, tightRayDistance, raycastLayers.value) && CheckRaycastHit(tpRaycastHitInfo.collider))
 		{
 			sideBrakeHit = true;
 			return sideBrakeHit;
 		}
 		tpCenterPosition = GetLocationPropertyAccessor(1 * direction, -1).MyTransform.position + Vector3.up * ConstDataConfigure.TrafficNpcRaycastHeightOffset;
-		tpCheckAngle = Quaternion.AngleAxis(ConstDataConfigure.TrafficNpcRaycastSideAngle * direction, MyTransform.up) * MyTransform.right * direction;
-		if (Physics.Raycast(tpCenterPosition, tpCheckAngle, out tpRaycastHitInfo, tightRayDistance, raycastLayers.value) && CheckRaycastHit(tpRaycastHitInfo.collider))
+		tpCheckDirection = Quaternion.AngleAxis(ConstDataConfigure.TrafficNpcRaycastSideAngle * direction, MyTransform.up) * MyTransform.right * direction;
+		if (Physics.Raycast(tpCenterPosition, tpCheckDirection, out tpRaycastHitInfo, tightRayDistance, raycastLayers.value) && CheckRaycastHit(tpRaycastHitInfo.collider))
 		{
 			sideBrakeHit = true;
 			return sideBrakeHit;

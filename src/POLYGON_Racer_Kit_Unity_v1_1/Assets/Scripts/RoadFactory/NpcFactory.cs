@@ -261,8 +261,7 @@ public class NpcFactory : PropertyAccessor
 					}
 					else
 					{
-						float current = UnityEngine.Random.Range(0.0f, 1.0f);
-						if (current > 0.5f)
+						if (UnityEngine.Random.Range(0.0f, 1.0f) > 0.5f)
 						{
 							currentTrafficNpcList[i].BeginChangeLane(1);
 						}
@@ -378,8 +377,7 @@ public class NpcFactory : PropertyAccessor
 						currentTrafficNpcList[i].XPosition > ConstDataConfigure.GetRoadLaneCenterXOffset(-2) &&
 						currentTrafficNpcList[i].XPosition < ConstDataConfigure.GetRoadLaneCenterXOffset(2))
 					{
-						float current = UnityEngine.Random.Range(0.0f, 1.0f);
-						if (current < currentChallenger.passProbability)
+						if (UnityEngine.Random.Range(0.0f, 1.0f) < currentChallenger.passProbability)
 						{
 							if (currentTrafficNpcList[i].XPosition > currentChallenger.XPosition)
 							{
@@ -397,14 +395,14 @@ public class NpcFactory : PropertyAccessor
 				if (gameControlCenter.racerCamera.ZPosition - currentChallenger.GetLocationPropertyAccessor(0, 1).ZPosition > ConstDataConfigure.RoadDisableOffset)
 				{
 					runHeadTime += Time.deltaTime;
-					if (runHeadTime > 5)
+					if (runHeadTime > ConstDataConfigure.ChallengeAboveMinTime)
 					{
 						runHeadTime = 0;
 						EndChallenge(currentChallenger);
 						gameControlCenter.gamePlaymenu.DefeateChallenger(currentChallengeNpcIndex, challengeLeftTime, true);
 						currentChallengeNpcIndex++;
 						//接下来的6秒内不会创建新的挑战者
-						challengeCreateLeftTime = 6;
+						challengeCreateLeftTime = ConstDataConfigure.ChallengerIntervalTime;
 					}
 				}
 				else
@@ -759,7 +757,7 @@ public class NpcFactory : PropertyAccessor
 	/// 要变道，变道决策
 	/// </summary>
 	/// <returns></returns>
-	public float ChangeLaneDecide(float tempDirection, bool playerInSideFlag = false)
+	public float ChangeLaneDecide(float laneChangeDirection, bool playerInSideFlag = false)
 	{
 		float playerBehindOffset = 0;
 		if (playerInSideFlag)
@@ -770,14 +768,14 @@ public class NpcFactory : PropertyAccessor
 				if (Mathf.Abs(gameControlCenter.playerCar.XPosition - challengerForwardTrafficNpcList[i].XPosition) < gameControlCenter.playerCar.width * 0.5f + challengerForwardTrafficNpcList[i].npcWidth * 0.5f 
 					)
 				{
-					tempDirection = 0;
+					laneChangeDirection = 0;
 					Debug.Log("keep Straight");
-					return tempDirection;
+					return laneChangeDirection;
 				}
 			}
 		}
 
-		if (tempDirection >= 0.25f)
+		if (laneChangeDirection >= 0.25f)
 		{
 			//如果处于右侧车道，不能向右变道
 			for (int i = 0; i < challengerForwardTrafficNpcList.Count; i++)
@@ -787,12 +785,12 @@ public class NpcFactory : PropertyAccessor
 					currentChallenger.XPosition > ConstDataConfigure.GetRoadLaneCenterXOffset(3)
 					)
 				{
-					tempDirection = 0;
+					laneChangeDirection = 0;
 					Debug.Log("Right disable " + Time.time);
 				}
 			}
 		}
-		else if (tempDirection <= -0.25f)
+		else if (laneChangeDirection <= -0.25f)
 		{
 			//如果处于左侧车道，不能向左变道
 			for (int i = 0; i < challengerForwardTrafficNpcList.Count; i++)
@@ -801,13 +799,13 @@ public class NpcFactory : PropertyAccessor
 					challengerForwardTrafficNpcList[i].XPosition > currentChallenger.XPosition - challengerForwardTrafficNpcList[i].npcWidth * 0.5f - currentChallenger.npcWidth * 1.5f - playerBehindOffset &&
 					currentChallenger.XPosition < ConstDataConfigure.GetRoadLaneCenterXOffset(-3))
 				{
-					tempDirection = 0;
+					laneChangeDirection = 0;
 					Debug.Log("Left disable " + Time.time);
 				}
 			}
 		}
 
-		return tempDirection;
+		return laneChangeDirection;
 	}
 	#endregion FixedUpdate
 
@@ -823,8 +821,8 @@ public class NpcFactory : PropertyAccessor
 
 		if (currentTrafficNpcList.Count < currentMaxCount)
 		{
-			float current = UnityEngine.Random.Range(0.0f, 1.0f);
-			if (current < npcMakerProbability)
+			float roll = UnityEngine.Random.Range(0.0f, 1.0f);
+			if (roll < npcMakerProbability)
 			{
 				int randomValue = 0;
 				if (!testNpcPrefab)
@@ -846,7 +844,7 @@ public class NpcFactory : PropertyAccessor
 						npcCanUsePrefabList.AddRange(npcPrefabList);
 					}
 					count = npcCanUsePrefabList.Count;
-					randomValue = UnityEngine.Random.Range(0, count * 100) % (count);
+					randomValue = UnityEngine.Random.Range(0, count * 100) % count;
 					IncreaseDictionaryValue(npcCanUsePrefabList[randomValue].name);
 					//使用剩余预制体列表
 					resultTrafficNpc = ((GameObject)GameObject.Instantiate(npcCanUsePrefabList[randomValue], targetNpcMaker.MyTransform.position + Vector3.forward * targetNpcMaker.MyTransform.localScale.z * 0.25f, targetNpcMaker.MyTransform.rotation)).GetComponent<TrafficNpc>();
@@ -884,21 +882,21 @@ public class NpcFactory : PropertyAccessor
 				{
 					currentModelHourSpeed = (int)Mathf.Min(gameControlCenter.playerCar.currentHourSpeed, ConstDataConfigure.TrafficNpcMaxHourSpeed);
 
-					currentIndicatorHourSpeed = UnityEngine.Random.Range((int)Mathf.Max(ConstDataConfigure.TrafficNpcMinHourSpeed + 2, currentModelHourSpeed - ConstDataConfigure.TrafficNpcRamdomHourSpeedRange), (int)currentModelHourSpeed);
+					currentIndicatorHourSpeed = UnityEngine.Random.Range((int)Mathf.Max(ConstDataConfigure.TrafficNpcMinHourSpeed + 2, currentModelHourSpeed - ConstDataConfigure.TrafficNpcRamdomHourSpeedRange), currentModelHourSpeed);
 				}
 				else
 				{
 					currentModelHourSpeed = (int)(Mathf.Min(gameControlCenter.playerCar.currentHourSpeed, ConstDataConfigure.TrafficNpcMaxHourSpeed) * 0.5f);
 
-					currentIndicatorHourSpeed = UnityEngine.Random.Range((int)Mathf.Max(ConstDataConfigure.TrafficNpcMinHourSpeed * 0.5f + 1, currentModelHourSpeed - ConstDataConfigure.TrafficNpcRamdomHourSpeedRange * 0.5f), (int)currentModelHourSpeed);
+					currentIndicatorHourSpeed = UnityEngine.Random.Range((int)Mathf.Max(ConstDataConfigure.TrafficNpcMinHourSpeed * 0.5f + 1, currentModelHourSpeed - ConstDataConfigure.TrafficNpcRamdomHourSpeedRange * 0.5f), currentModelHourSpeed);
 				}
 				resultTrafficNpc.currentSpeed = currentIndicatorHourSpeed / ConstDataConfigure.SecondSpeed2HourSpeed;
 
 				resultTrafficNpc.MyTransform.parent = npcAndNpcMakerParent;
 
 				//判断是否产生变道动作
-				current = UnityEngine.Random.Range(0.0f, 1.0f);
-				if (current < trafficNpcChangeLaneProbability)
+				roll = UnityEngine.Random.Range(0.0f, 1.0f);
+				if (roll < trafficNpcChangeLaneProbability)
 				{
 					resultTrafficNpc.enableChangeLaneAction = true;
 					resultTrafficNpc.changeLaneActionOffset = ConstDataConfigure.TrafficNpcChangeLaneForwardOffset + UnityEngine.Random.Range(-ConstDataConfigure.TrafficNpcChangeLaneForwardOffsetRange, ConstDataConfigure.TrafficNpcChangeLaneForwardOffsetRange);
@@ -932,12 +930,9 @@ public class NpcFactory : PropertyAccessor
 			//调配后面的挑战者
 			resultChallengeNpc = (ChallengeNpc)GameObject.Instantiate(challengeNpcPrefabList[challengerIndex], targetNpcMaker.MyTransform.position, targetNpcMaker.MyTransform.rotation);
 
-			float currentModelHourSpeed = 0;
-			float currentIndicatorHourSpeed = 0;
-			currentModelHourSpeed = gameControlCenter.playerCar.currentHourSpeed;
+			float currentModelHourSpeed = gameControlCenter.playerCar.currentHourSpeed;
 
-			currentIndicatorHourSpeed = UnityEngine.Random.Range(Mathf.Max(ConstDataConfigure.TrafficNpcMinHourSpeed + 2, currentModelHourSpeed - ConstDataConfigure.TrafficNpcRamdomHourSpeedRange), currentModelHourSpeed);
-			resultChallengeNpc.currentHourSpeed = currentIndicatorHourSpeed;
+			resultChallengeNpc.currentHourSpeed = UnityEngine.Random.Range(Mathf.Max(ConstDataConfigure.TrafficNpcMinHourSpeed + 2, currentModelHourSpeed - ConstDataConfigure.TrafficNpcRamdomHourSpeedRange), currentModelHourSpeed);
 		}
 		resultChallengeNpc.Init(challengerIndex, gameControlCenter.playerCar.MyTransform);
 
@@ -966,9 +961,7 @@ public class NpcFactory : PropertyAccessor
 	/// <returns></returns>
 	public int controlDir(ChallengeNpc challenger)
 	{
-		int result = 0;
-
-		return result;
+		return 0;
 	}
 
 	public bool NpcPrefabBeenUsed(string prefabName)

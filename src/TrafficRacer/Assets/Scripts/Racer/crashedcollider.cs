@@ -2,27 +2,23 @@ using UnityEngine;
 
 public class crashedcollider : MonoBehaviour
 {
-	public crashedcollider()
-	{
-	}
-
 	private void Start()
 	{
-		this.carinfo = base.gameObject.transform.parent.GetComponent<Racer>();
+		carinfo = transform.parent.GetComponent<Racer>();
 	}
 
-	private void OnTriggerEnter(Collider collisionInfo)
+	private void OnTriggerEnter(Collider other)
 	{
-		if (TrafficRacerLayersAndTags.IsTrafficNpcLayerCollider(collisionInfo.collider))
+		if (TrafficRacerLayersAndTags.IsTrafficNpcLayerCollider(other.collider))
 		{
-			TrafficNpc component = collisionInfo.gameObject.GetComponent<TrafficNpc>();
-			if (component != null)
+			TrafficNpc trafficNpc = other.gameObject.GetComponent<TrafficNpc>();
+			if (trafficNpc != null)
 			{
-				this.carinfo.collisionInTrafficNpcList.Add(component);
-				if (!component.hasBeenCollision || component.npcCollision)
+				carinfo.collisionInTrafficNpcList.Add(trafficNpc);
+				if (!trafficNpc.hasBeenCollision || trafficNpc.npcCollision)
 				{
-					this.carinfo.Damaged(1000f);
-					this.carinfo.gameControlCenter.racerCamera.ShakeCamera();
+					carinfo.Damaged(1000f);
+					carinfo.gameControlCenter.racerCamera.ShakeCamera();
 				}
 			}
 		}

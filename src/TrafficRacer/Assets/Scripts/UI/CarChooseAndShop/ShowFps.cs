@@ -1,61 +1,53 @@
-using System;
 using UnityEngine;
 
 public class ShowFps : MonoBehaviour
 {
-	public ShowFps()
-	{
-	}
-
 	private void Start()
 	{
-		if (this.showFps && DataConfigure.DebugVersion)
+		if (!(showFps && DataConfigure.DebugVersion))
 		{
-		}
-		else
-		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			return;
 		}
-		if (base.guiText == null && this.fpsText == null)
+		if (guiText == null && fpsText == null)
 		{
-			base.enabled = false;
+			enabled = false;
 			return;
 		}
-		this.size = (float)Screen.width * this.InitSize / 800f;
-		if (base.guiText != null)
+		size = Screen.width * InitSize / 800f;
+		if (guiText != null)
 		{
-			base.guiText.fontSize = (int)this.size;
+			guiText.fontSize = (int)size;
 		}
-		else if (this.fpsText != null)
+		else if (fpsText != null)
 		{
-			this.fpsText.text = string.Empty;
+			fpsText.text = string.Empty;
 		}
-		this.timeleft = this.updateInterval;
-		UnityEngine.Object.DontDestroyOnLoad(base.transform.gameObject);
+		timeleft = updateInterval;
+		DontDestroyOnLoad(gameObject);
 	}
 
 	private void Update()
 	{
-		this.timeleft -= Time.deltaTime;
-		this.accum += Time.timeScale / Time.deltaTime;
-		this.frames++;
-		this.size = (float)Screen.width * this.InitSize / 800f;
-		if ((double)this.timeleft <= 0.0)
+		timeleft -= Time.deltaTime;
+		accum += Time.timeScale / Time.deltaTime;
+		frames++;
+		size = Screen.width * InitSize / 800f;
+		if (timeleft <= 0f)
 		{
-			this.fpsStr = "FPS" + (this.accum / (float)this.frames).ToString("f2");
-			this.timeleft = this.updateInterval;
-			this.accum = 0f;
-			this.frames = 0;
+			fpsStr = "FPS" + (accum / frames).ToString("f2");
+			timeleft = updateInterval;
+			accum = 0f;
+			frames = 0;
 		}
-		if (base.guiText != null)
+		if (guiText != null)
 		{
-			base.guiText.fontSize = (int)this.size;
-			base.guiText.text = this.fpsStr;
+			guiText.fontSize = (int)size;
+			guiText.text = fpsStr;
 		}
-		else if (this.fpsText != null)
+		else if (fpsText != null)
 		{
-			this.fpsText.text = this.fpsStr;
+			fpsText.text = fpsStr;
 		}
 	}
 
