@@ -1501,9 +1501,6 @@ public class Garage : MonoBehaviour {
 				dataConfigure.ShowNoEnoughCoins(null);
 			}
 		}
-		else
-		{
-		}
 	}
 	
 	private void UpGradeHandling()
@@ -1521,9 +1518,6 @@ public class Garage : MonoBehaviour {
 			{
 				dataConfigure.ShowNoEnoughCoins(null);
 			}
-		}
-		else
-		{
 		}
 	}
 	
@@ -1543,9 +1537,6 @@ public class Garage : MonoBehaviour {
 				dataConfigure.ShowNoEnoughCoins(null);
 			}
 		}
-		else
-		{
-		}
 	}
 	
 	private void UpGradeFrame()
@@ -1563,9 +1554,6 @@ public class Garage : MonoBehaviour {
 			{
 				dataConfigure.ShowNoEnoughCoins(null);
 			}
-		}
-		else
-		{
 		}
 	}
 	#endregion

@@ -12,7 +12,7 @@ public class LockedItem : PropertyAccessor {
 	public tk2dSprite lockSprite;
 	public tk2dSprite lockMask;
 	public tk2dSprite unlockSprite;
-	public int calculateLeftFrame=2;
+	public int calculateLeftFrame=ConstDataConfigure.CalculateLeftFrameInterval;
 	public Vector2 zoomLocalScale = new Vector2(1f,1.2f);
 	public float zoomTime = 0.2f;
 	public float lockMaskAlphaValue = 0.8f;

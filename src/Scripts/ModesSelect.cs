@@ -204,7 +204,7 @@ public class ModesSelect : MonoBehaviour {
 		Vector3 targetLocalScale = zoomOutLocalScale;
 		for(int i=0;i<modesButtonList.Length;i++){
 			if(modesButtonList[i].transform.position.z<-(radiu-distance)){
-				targetLocalScale = Mathf.Abs((modesButtonList[i].transform.position.z+(radiu-distance)))*((zoomInLocalScale-zoomOutLocalScale)/distance)+zoomOutLocalScale;
+				targetLocalScale = Mathf.Abs(modesButtonList[i].transform.position.z+(radiu-distance))*((zoomInLocalScale-zoomOutLocalScale)/distance)+zoomOutLocalScale;
 				modesButtonList[i].MyTransform.localScale = Vector3.Lerp(modesButtonList[i].MyTransform.localScale,targetLocalScale,lerpRatio*Time.deltaTime);
 			}else{
 				modesButtonList[i].MyTransform.localScale = zoomOutLocalScale;

@@ -72,23 +72,28 @@ public class OverMenu:PropertyAccessor {
 		}
 		}
 	}
-	public void Hide(){if(inShowing){
+	public void Hide(){
+		if(inShowing){
 			inShowing = false;
 		inShowingMenu = false; 
 		MyTransform.localScale = Vector3.zero;
-		}else{}
+		}
 	}
 
 	void TimeScaleToZero(){
 		Time.timeScale=0;
 	}
 
-	public void Show(){PlayerPrefs.SetInt("shownextratebox",PlayerPrefs.GetInt("shownextratebox")+1);
+	public void Show(){
+		PlayerPrefs.SetInt("shownextratebox",PlayerPrefs.GetInt("shownextratebox")+1);
 		PlayerPrefs.SetInt("shownextadd",PlayerPrefs.GetInt("shownextadd")+1);
 		if(PlayerPrefs.GetInt("shownextadd")>2&&PlayerPrefs.GetInt("adsremoved")!=1){
 			PlayerPrefs.SetInt("shownextadd",0);
 			showad.showadnow();
-		}achievementButton.Fresh();if(inShowing){}else{inShowing = true;
+		}
+		achievementButton.Fresh();
+		if(!inShowing){
+		inShowing = true;
 		
 		if(gameControlCenter.dataConfigure.currentGameMode == GameMode.OneWayFourLane || gameControlCenter.dataConfigure.currentGameMode == GameMode.TwoWayFourLane){
 			showIngMenuDelayTime += engineDamageShowingDelayTime;
@@ -106,7 +111,7 @@ public class OverMenu:PropertyAccessor {
 		}
 	}
 	public void ShowMenu(){
-		if(inShowingMenu){}else{
+		if(!inShowingMenu){
 		gamePlaymenu = gameControlCenter.gamePlaymenu;
 		HOTween.Kill(MyTransform);
 		HOTween.To(MyTransform,menuTweenTime,new TweenParms().Prop("localScale",Vector3.one).UpdateType(UpdateType.TimeScaleIndependentUpdate));

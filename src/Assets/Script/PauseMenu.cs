@@ -15,14 +15,16 @@ public class PauseMenu : MonoBehaviour {
 		
 		Hide();
 	}
-	public void Hide(){if(inShowing){
+	public void Hide(){
+		if(inShowing){
 			inShowing = false;
 		transform.localScale = Vector3.zero;
 
-		}else{}
+		}
 	}
 	public void Show(){
-		if(inShowing){}else{inShowing = true;
+		if(!inShowing){
+		inShowing = true;
 		transform.localScale = Vector3.one;
 		
 			option.InitSoundAndMusic();

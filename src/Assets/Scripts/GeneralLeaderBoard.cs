@@ -203,8 +203,7 @@ public class GeneralLeaderBoard : MonoBehaviour
 			return string.Empty;
 		}
 
-		string targetName=playerNameList[HighestScorePlayerNameIndex()];
-		return targetName;
+		return playerNameList[HighestScorePlayerNameIndex()];
 	}
 	
 	public HighScoreRecord GetHighScoreRecordByName(GameMode targetMode,string playerName)

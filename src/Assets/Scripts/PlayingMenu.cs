@@ -1048,10 +1048,7 @@ public class PlayingMenu : MonoBehaviour {
 	
 	public void Hide()
 	{
-		if(!inShowing)
-		{
-		}
-		else
+		if(inShowing)
 		{
 			inShowing = false;	
 			ToggleControlButtons(false);

@@ -89,8 +89,7 @@ public class DataConfigure : MonoBehaviour {
 		bgMusic.volume = ConstDataConfigure.musicValue;
 		bgMusic.loop = true;
 
-		if(bgMusic.isPlaying){
-		}else{
+		if(!bgMusic.isPlaying){
 			bgMusic.Play();
 		}
 
@@ -336,8 +335,7 @@ public class DataConfigure : MonoBehaviour {
 
 
 	public int LoadNewReocrdCount(){
-		int newRecordCount = PlayerPrefs.GetInt("NewRecordCount",0);
-		return newRecordCount;
+		return PlayerPrefs.GetInt("NewRecordCount",0);
 	}
 
 	public void IncreaseNewReocrdCount(){
@@ -363,9 +361,8 @@ public class DataConfigure : MonoBehaviour {
 	}
 
 	public HighScoreRecord LoadBestScore(GameMode targetMode,TimeType targetTime){
-		HighScoreRecord tempRecord=HighScoreRecord.Parse(
+		return HighScoreRecord.Parse(
 			PlayerPrefs.GetString(TrafficRacerPlayerPrefsKeys.BestScore(targetMode,targetTime),string.Empty));
-		return tempRecord;
 	}
 	
 	public HighScoreRecord CreateCurrentNewRecord(string playerName,int score){
@@ -525,10 +522,7 @@ public class DataConfigure : MonoBehaviour {
 	}
 	
 	public List<AchievementRecord> LoadHasGetAchievementRecord(){
-		string tempStr=PlayerPrefs.GetString("HasGetAchievementRecrod",string.Empty);
-		List<AchievementRecord> retList= ConstDataConfigure.String2Array(tempStr);
-
-		return retList;
+		return ConstDataConfigure.String2Array(PlayerPrefs.GetString("HasGetAchievementRecrod",string.Empty));
 	}
 	
 	public void SaveHasGetAchievementRecord(ref List<AchievementRecord> hasGetAchievementRecord){

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class ChallengeNpcArrow : MonoBehaviour
 {
-    public int calculateLeftFrame = 2;
+    public int calculateLeftFrame = ConstDataConfigure.CalculateLeftFrameInterval;
     public GameControlCenter gameControlCenter;
     public RacerCameraControl racerCamera;
 

@@ -669,14 +669,12 @@ public class ConstDataConfigure
 	}
 
 	public static int ControlType2Int(ControlType type){
-		int ret = (int)type;
-		return ret;
+		return (int)type;
 	}
 
 	public static ControlType Int2ControlType(int typeValue){
 		typeValue = Mathf.Clamp(typeValue,0,2);
-		ControlType ret = (ControlType)typeValue;
-		return ret;
+		return (ControlType)typeValue;
 	}
 
 	public static bool soundOn = true;
@@ -773,17 +771,17 @@ public class ConstDataConfigure
 
 
 	//UILabelTime
-	public static string GetDayTypeString(float secondValue,int darkLeng = 0,bool longType = false){
+	public static string GetDayTypeString(float secondValue,int decimals = 0,bool longType = false){
 		string result = string.Empty;
-		if(darkLeng > 0){secondValue = (float)System.Math.Round(secondValue,darkLeng);}
+		if(decimals > 0){secondValue = (float)System.Math.Round(secondValue,decimals);}
 		int temp = Mathf.FloorToInt(secondValue);
 		int hour = temp / (60 * 60);
 		int minute = (temp % (60 * 60)) / 60;
 		int second = temp % 60;
 		if(longType){result += (hour.ToString("D2") + ":" + minute.ToString("D2") + ":" + second.ToString("D2"));}
 		else{result += ((hour * 60 + minute).ToString("D2") + ":" + second.ToString("D2"));}
-		if(darkLeng > 0){
-			result += (secondValue - temp).ToString("F" + darkLeng.ToString()).Substring(1);
+		if(decimals > 0){
+			result += (secondValue - temp).ToString("F" + decimals.ToString()).Substring(1);
 		}
 		return result;
 	}

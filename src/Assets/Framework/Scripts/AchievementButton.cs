@@ -43,9 +43,7 @@ public class AchievementButton : MonoBehaviour
 	
 	public void OnButtonClick (tk2dUIItem evt)
 	{
-		GameObject go = GameObject.Find("housead");
-		
-		Destroy(go);
+		Destroy(GameObject.Find("housead"));
 		
 		if (evt == button) {
 			if(dataConfigure == null){

@@ -20,8 +20,8 @@ public class ClosedOvertakeScore : PropertyAccessor
 	void Update()
 	{
 		if(inTweening){
-			YLocalPosition += moveYOffsetSpeed * UnityEngine.Time.deltaTime;
-			durationTime -= UnityEngine.Time.deltaTime;
+			YLocalPosition += moveYOffsetSpeed * Time.deltaTime;
+			durationTime -= Time.deltaTime;
 			if (durationTime < 0f) {
 				Destroy (gameObject);
 			}

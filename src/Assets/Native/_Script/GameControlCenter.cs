@@ -94,8 +94,6 @@ public class GameControlCenter : MonoBehaviour
 			
 			Time.timeScale = 0f;
 			
-		}else{
-			
 		}
 		
 		dataConfigure.transform.parent = playerCar.MyTransform;

@@ -184,13 +184,10 @@ public class RoadControlCenter : PropertyAccessor {
 		{
 			unUsedRoadList.Remove(targetRoad);
 			
-		}else{
-			
 		}
 		
-		if(currentRoadList.Contains(targetRoad))
+		if(!currentRoadList.Contains(targetRoad))
 		{
-		}else{
 			
 			currentRoadList.Add(targetRoad);
 			
@@ -204,9 +201,8 @@ public class RoadControlCenter : PropertyAccessor {
 	
 	public void SetRoadUnused(RoadConfigure targetRoad)
 	{
-		if(unUsedRoadList.Contains(targetRoad))
+		if(!unUsedRoadList.Contains(targetRoad))
 		{
-		}else{
 			
 			unUsedRoadList.Add(targetRoad);
 			
@@ -219,9 +215,6 @@ public class RoadControlCenter : PropertyAccessor {
 		if(currentRoadList.Contains(targetRoad))
 		{
 			currentRoadList.Remove(targetRoad);
-			
-		}else{
-			
 			
 		}
 	}
@@ -284,8 +277,6 @@ public class RoadControlCenter : PropertyAccessor {
 					if(freedomRoadList[i].roadSubType == lastRoad.roadSubType)
 					{
 						allRoadList.Add(freedomRoadList[i]);
-					}else{
-					
 					}
 				}
 			}

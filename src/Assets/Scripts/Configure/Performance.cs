@@ -148,64 +148,64 @@ public class Performance{
         }
     }
 
-    public void Copy(Performance wanted, Performance target){       
-        unlock = target.unlock;
-        unlockMoney = target.unlockMoney;
-        RacerName = target.RacerName;
+    public void Copy(Performance wanted, Performance source){       
+        unlock = source.unlock;
+        unlockMoney = source.unlockMoney;
+        RacerName = source.RacerName;
 
-        wanted.engineMaxSpeedArray = new float[target.engineMaxSpeedArray.Length];
-        for(int i = 0 ; i < target.engineMaxSpeedArray.Length ; i++){
-            wanted.engineMaxSpeedArray[i] = target.engineMaxSpeedArray[i];
+        wanted.engineMaxSpeedArray = new float[source.engineMaxSpeedArray.Length];
+        for(int i = 0 ; i < source.engineMaxSpeedArray.Length ; i++){
+            wanted.engineMaxSpeedArray[i] = source.engineMaxSpeedArray[i];
         }
             
-        wanted.engineAccelerationSpeedArray = new float[target.engineAccelerationSpeedArray.Length];
-        for(int i = 0 ; i < target.engineAccelerationSpeedArray.Length ; i++){
-            wanted.engineAccelerationSpeedArray[i] = target.engineAccelerationSpeedArray[i];
+        wanted.engineAccelerationSpeedArray = new float[source.engineAccelerationSpeedArray.Length];
+        for(int i = 0 ; i < source.engineAccelerationSpeedArray.Length ; i++){
+            wanted.engineAccelerationSpeedArray[i] = source.engineAccelerationSpeedArray[i];
         }
-        engineCurrentLevel = target.engineCurrentLevel;
+        engineCurrentLevel = source.engineCurrentLevel;
 
-        wanted.engineUnlockMenoyArray = new int[target.engineUnlockMenoyArray.Length];
-        for(int i = 0 ; i < target.engineUnlockMenoyArray.Length ; i++){
-            wanted.engineUnlockMenoyArray[i] = target.engineUnlockMenoyArray[i];
+        wanted.engineUnlockMenoyArray = new int[source.engineUnlockMenoyArray.Length];
+        for(int i = 0 ; i < source.engineUnlockMenoyArray.Length ; i++){
+            wanted.engineUnlockMenoyArray[i] = source.engineUnlockMenoyArray[i];
         }
-        wanted.engineUnlockFlagArray = new bool[target.engineUnlockFlagArray.Length];
-        for(int i = 0 ; i < target.engineUnlockFlagArray.Length ; i++){
-            wanted.engineUnlockFlagArray[i] = target.engineUnlockFlagArray[i];
+        wanted.engineUnlockFlagArray = new bool[source.engineUnlockFlagArray.Length];
+        for(int i = 0 ; i < source.engineUnlockFlagArray.Length ; i++){
+            wanted.engineUnlockFlagArray[i] = source.engineUnlockFlagArray[i];
         }
 
-        handlingMaxSpeedArray = target.handlingMaxSpeedArray;
-        handlingAddSpeedArray = target.handlingAddSpeedArray;
-        handlingCurrentLevel = target.handlingCurrentLevel;
-        handlingUnlockMenoyArray = target.handlingUnlockMenoyArray;
-        handlingUnlockFlagArray = target.handlingUnlockFlagArray;
+        handlingMaxSpeedArray = source.handlingMaxSpeedArray;
+        handlingAddSpeedArray = source.handlingAddSpeedArray;
+        handlingCurrentLevel = source.handlingCurrentLevel;
+        handlingUnlockMenoyArray = source.handlingUnlockMenoyArray;
+        handlingUnlockFlagArray = source.handlingUnlockFlagArray;
 
-        nowelBrakingSpeed = target.nowelBrakingSpeed;
-        brakingSpeedArray = target.brakingSpeedArray;
-        brakingCurrentLevel = target.brakingCurrentLevel;
-        brakingUnlockMenoyArray = target.brakingUnlockMenoyArray;
-        brakingUnlockFlagArray = target.brakingUnlockFlagArray;
+        nowelBrakingSpeed = source.nowelBrakingSpeed;
+        brakingSpeedArray = source.brakingSpeedArray;
+        brakingCurrentLevel = source.brakingCurrentLevel;
+        brakingUnlockMenoyArray = source.brakingUnlockMenoyArray;
+        brakingUnlockFlagArray = source.brakingUnlockFlagArray;
 
-        frameArray = target.frameArray;
-        frameCurrentLevel = target.frameCurrentLevel;
+        frameArray = source.frameArray;
+        frameCurrentLevel = source.frameCurrentLevel;
 
-        frameUnlockMenoyArray = target.frameUnlockMenoyArray;
-        frameUnlockFlagArray = target.frameUnlockFlagArray;
+        frameUnlockMenoyArray = source.frameUnlockMenoyArray;
+        frameUnlockFlagArray = source.frameUnlockFlagArray;
 
-        bodyColorGradeArray = target.bodyColorGradeArray;
-        bodyColorCurrentIndex = target.bodyColorCurrentIndex;
-        bodyColorUnlockMenoyArray = target.bodyColorUnlockMenoyArray;
-        bodyColorUnlockFlagArray = target.bodyColorUnlockFlagArray;
+        bodyColorGradeArray = source.bodyColorGradeArray;
+        bodyColorCurrentIndex = source.bodyColorCurrentIndex;
+        bodyColorUnlockMenoyArray = source.bodyColorUnlockMenoyArray;
+        bodyColorUnlockFlagArray = source.bodyColorUnlockFlagArray;
 
-        wheelRadiu = target.wheelRadiu;
-        wheelWidth = target.wheelWidth;
-        wheelMeshArray = target.wheelMeshArray;
-        wheelCurrentIndex = target.wheelCurrentIndex;
-        wheelUnlockMenoyArray = target.wheelUnlockMenoyArray;
-        wheelUnlockFlagArray = target.wheelUnlockFlagArray;
+        wheelRadiu = source.wheelRadiu;
+        wheelWidth = source.wheelWidth;
+        wheelMeshArray = source.wheelMeshArray;
+        wheelCurrentIndex = source.wheelCurrentIndex;
+        wheelUnlockMenoyArray = source.wheelUnlockMenoyArray;
+        wheelUnlockFlagArray = source.wheelUnlockFlagArray;
 
-        bodyRotate  = target.bodyRotate;
-        rotateSpeed = target.rotateSpeed;
-        maxSteer    = target.maxSteer;
+        bodyRotate  = source.bodyRotate;
+        rotateSpeed = source.rotateSpeed;
+        maxSteer    = source.maxSteer;
     }
 
     public string ToLongStringType(){

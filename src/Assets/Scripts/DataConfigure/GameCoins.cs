@@ -31,7 +31,7 @@ public class GameCoins : MonoBehaviour {
 	public float coinTweenTime;
 	public bool inCoinTweening = false;
 
-	public int calculateLeftFrame = 2;
+	public int calculateLeftFrame = ConstDataConfigure.CalculateLeftFrameInterval;
 
 	public bool setDataConfigureGameCoinControl = true;
 

@@ -406,7 +406,7 @@ public class Achievement : MonoBehaviour
         scrollMoveButton.enabled = true;
         sliderButton.enabled = true;
         dataConfigure.SetGameCoinButtonEnable(true);
-        for (int i = 0; i < newAchievementRecordList.Count; i--, i++)
+        for (int i = 0; i < newAchievementRecordList.Count; )
         {
             //给予成就奖励
             dataConfigure.GainCoins(newAchievementRecordList[i].awardCoins, false, false, false);

@@ -71,10 +71,10 @@ public class GameOverItem : MonoBehaviour {
 	
 	public float tweenTime;
 	
-	int multipl = 1;
+	int coinMultiplier = 1;
 
 	void Start () {
-		if (PlayerPrefs.GetInt("doublemoneyy") == 1) { multipl = 2; }else{ multipl = 1; }
+		if (PlayerPrefs.GetInt("doublemoneyy") == 1) { coinMultiplier = 2; }else{ coinMultiplier = 1; }
 		SetWin(false);
 		
 		submitButton.OnClickUIItem += OnButtonClick;
@@ -115,7 +115,7 @@ public class GameOverItem : MonoBehaviour {
 		
 		if ( distanceDetail != null ){
 			distanceValue = newDistanceValue;
-			singleCoin = Mathf.FloorToInt (distanceValue * distanceCoinRatio) * multipl;
+			singleCoin = Mathf.FloorToInt (distanceValue * distanceCoinRatio) * coinMultiplier;
 			
 			totalCoin += singleCoin;
 			distanceDetail.Init(  distanceValue / 1000, singleCoin);
@@ -123,7 +123,7 @@ public class GameOverItem : MonoBehaviour {
 		
 		if ( closeOverTakesDetail != null ){
 			closeOverTakesValue = newCloseOverTakesValue;
-			singleCoin = Mathf.FloorToInt(closeOverTakesValue * closeOverTakesCoinRatio) * multipl;
+			singleCoin = Mathf.FloorToInt(closeOverTakesValue * closeOverTakesCoinRatio) * coinMultiplier;
 			
 			totalCoin += singleCoin;
 			closeOverTakesDetail.Init(  closeOverTakesValue, singleCoin);
@@ -132,7 +132,7 @@ public class GameOverItem : MonoBehaviour {
 		if ( keepHightSpeedDetail != null ){
 			keepHightSpeedCoinRatio = ConstDataConfigure.TopSpeedCoinAwardRatio( gameOvermenu.gameControlCenter.playerCar.performance.engineMaxSpeed );
 			keepHighSpeedTimes = newKeepHighSpeedTimes;
-			singleCoin = Mathf.FloorToInt(keepHighSpeedTimes * keepHightSpeedCoinRatio) * multipl;
+			singleCoin = Mathf.FloorToInt(keepHighSpeedTimes * keepHightSpeedCoinRatio) * coinMultiplier;
 			
 			totalCoin += singleCoin;
 			keepHightSpeedDetail.Init(  keepHighSpeedTimes, singleCoin);
@@ -140,7 +140,7 @@ public class GameOverItem : MonoBehaviour {
 		
 		if ( oppositeDirectionDetail != null ){
 			oppositeDirectionTimes = newOppositeDirectionTimes;
-			singleCoin = Mathf.FloorToInt (oppositeDirectionTimes * oppositeDirectionCoinRatio) * multipl;
+			singleCoin = Mathf.FloorToInt (oppositeDirectionTimes * oppositeDirectionCoinRatio) * coinMultiplier;
 			
 			totalCoin += singleCoin;
 			oppositeDirectionDetail.Init(  oppositeDirectionTimes, singleCoin);
@@ -148,7 +148,7 @@ public class GameOverItem : MonoBehaviour {
 		
 		if ( fullHpDetail != null ){
 			fullHpTimes = newFullHpTimes;
-			singleCoin = Mathf.FloorToInt ( fullHpTimes * fullHpCoinRatio ) * multipl;
+			singleCoin = Mathf.FloorToInt ( fullHpTimes * fullHpCoinRatio ) * coinMultiplier;
 			
 			totalCoin += singleCoin;
 			fullHpDetail.Init(  fullHpTimes, singleCoin);
@@ -156,7 +156,7 @@ public class GameOverItem : MonoBehaviour {
 		
 		if ( rivalsDefeatedDetail != null ){
 			rivalsDefeatedCount = newRivalsDefeatedCount;
-			singleCoin = Mathf.FloorToInt ( rivalsDefeatedCount * rivalsDefeatedCoinRatio ) * multipl;
+			singleCoin = Mathf.FloorToInt ( rivalsDefeatedCount * rivalsDefeatedCoinRatio ) * coinMultiplier;
 			
 			totalCoin += singleCoin;
 			rivalsDefeatedDetail.Init(  rivalsDefeatedCount, singleCoin);
@@ -164,7 +164,7 @@ public class GameOverItem : MonoBehaviour {
 		
 		if ( totalCountDownTimeLeftDetail != null ){
 			totalCountDownTimeLeftTime = newTotalCountDownTimeLeftTime;
-			singleCoin = Mathf.FloorToInt(totalCountDownTimeLeftTime * totalCountDownTimeLeftCoinRatio) * multipl;
+			singleCoin = Mathf.FloorToInt(totalCountDownTimeLeftTime * totalCountDownTimeLeftCoinRatio) * coinMultiplier;
 
 			totalCoin += singleCoin;
 			totalCountDownTimeLeftDetail.Init( totalCountDownTimeLeftTime, singleCoin);
@@ -172,12 +172,12 @@ public class GameOverItem : MonoBehaviour {
 		
 		if ( drivingTimeUsedDetail != null ){
 			drivingTimeUsedTime = newDrivingTimeUsedTime;
-			singleCoin = drivingFullCoinAward  * multipl;
+			singleCoin = drivingFullCoinAward  * coinMultiplier;
 			
 			if ( drivingTimeUsedTime > drivingTimeUsedLimit )
 			{
 				singleCoin = Mathf.FloorToInt(
-					(drivingFullCoinAward - (drivingTimeUsedTime - drivingTimeUsedLimit) * drivingTimeUsedCoinRatio)) * multipl;
+					drivingFullCoinAward - (drivingTimeUsedTime - drivingTimeUsedLimit) * drivingTimeUsedCoinRatio) * coinMultiplier;
 				if ( singleCoin < 0 ){
 					singleCoin = 0;
 				}
