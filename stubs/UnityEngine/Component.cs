@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Component and Behaviour (Unity engine, not available here): the owner object, its transform, component lookups, enabled.
-using System;
 
 namespace UnityEngine {
 	public class Component : Object {
@@ -12,10 +11,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() {
 			return go.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type) {
-			return go.GetComponent(type);
 		}
 
 		public T[] GetComponentsInChildren<T>() {

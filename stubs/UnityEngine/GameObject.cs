@@ -70,17 +70,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public T[] GetComponents<T>() {
-			List<T> found = new List<T>();
-			foreach (Component c in components)
-				if (c is T t && !c.destroyed) found.Add(t);
-			return found.ToArray();
-		}
-
-		public Component[] GetComponents(Type type) {
-			return components.FindAll(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
-		}
-
 		public T[] GetComponentsInChildren<T>() {
 			List<T> found = new List<T>();
 			if (activeInHierarchy) Collect(this, found);

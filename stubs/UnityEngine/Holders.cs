@@ -52,15 +52,6 @@ namespace UnityEngine {
 		public Texture mainTexture;
 		public Color color = Color.white;
 
-		public Material() {
-		}
-
-		public Material(Material source) {
-			name = source.name;
-			mainTexture = source.mainTexture;
-			color = source.color;
-		}
-
 		// Only the main texture is kept; other shader slots (e.g. "_Cube") have nothing to show here.
 		public void SetTexture(string propertyName, Texture texture) {
 			if (propertyName == "_MainTex") mainTexture = texture;

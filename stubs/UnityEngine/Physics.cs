@@ -68,12 +68,7 @@ namespace UnityEngine {
 
 	[Serializable]
 	public struct Bounds {
-		public Vector3 center, size;
-
-		public Bounds(Vector3 center, Vector3 size) {
-			this.center = center;
-			this.size = size;
-		}
+		public Vector3 size;
 	}
 
 	public static class Physics {
